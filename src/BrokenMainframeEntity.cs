@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Simple marker class
+/// </summary>
+public class BrokenMainframeEntity : Entity
+{
+
+
+}

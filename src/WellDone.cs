@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class WellDone : Entity
+{
+	/// <summary>
+	/// Static so one praise fires per position across every WellDone trigger in the level; only
+	/// triggers further along z fire.
+	/// </summary>
+	private static float lastWellDone = -1;
+	
+	private void Awake()
+	{
+		lastWellDone = -1;
+	}
+	
+	private void OnTriggerEnter(Collider other)
+	{
+		if (!other.CompareTag("Player")) return;
+		
+		if (World.vessel.IsFalling)
+		{
+			return;
+		}
+		
+		if (lastWellDone != -1)
+		{
+			if (lastWellDone >= transform.position.z) return;
+		}
+		
+		lastWellDone = transform.position.z;
+
+		string welldone = string.Empty;
+		// Range(0, 3) returns only 0 to 2, so the default case never runs.
+		switch (Random.Range(0, 3))
+		{
+		case 0: welldone = Language.Get("Excellent!"); break;
+		case 1: welldone = Language.Get("Perfect!"); break;
+		case 2: welldone = Language.Get("Superb!"); break;			
+		default: welldone = Language.Get("Outstanding!"); break;
+		}
+
+		World.hud.ShowMessage(welldone, false);
+		EVDAFEN.Audio.Play("extralife", World.vessel.SfxExtraLife, World.vessel.transform);
+	}
+}
