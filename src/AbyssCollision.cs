@@ -144,6 +144,6 @@ public class AbyssCollision : MonoBehaviour, IFreezable
 
     public void Defrost()
     {
-        collider.enabled = false;
+        collider.enabled = true;
     }
 }

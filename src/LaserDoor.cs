@@ -20,6 +20,7 @@ public class LaserDoor : Entity
     void Awake()
     {
         _sprite = GetComponentInChildren<tk2dAnimatedSprite>();
+        UpdateGfx();
     }
 
     void OnCollisionEnter(Collision collision)

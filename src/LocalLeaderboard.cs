@@ -66,8 +66,8 @@ public class LocalLeaderboard {
 			}
 		}
 		
-		// The >= check trims to at most MaxEntries - 1 entries, i.e. 9.
-		while (list.Count >= MaxEntries) {
+		// Trims to at most MaxEntries entries, dropping the slowest.
+		while (list.Count > MaxEntries) {
 			list.RemoveAt(list.Count - 1);
 		}
 		

@@ -243,10 +243,10 @@ public class MainMenuScreen : MonoBehaviour {
 		
 		for(int i=1; i <= 10; i++) 
 		{
-			UserSettings.I.SetLevelStar(i, 0);
+			UserSettings.I.SetLevelStar(i, 0, false);
 			UserSettings.I.SetLevelStar(i, 0, true);
 
-			UserSettings.I.RemoveBestTime(i);		
+			UserSettings.I.RemoveBestTime(i, false);		
 			UserSettings.I.RemoveBestTime(i, true);		
 		}
 		

@@ -10,6 +10,9 @@ public class Vessel : Entity
 	private const float Z_Jump			= -128.0f;
 	private const float Z_Normal		= -90.0f;
 	private const float Z_Below			= 80.0f;
+	public const int ENERGY_COLOR_RED	= 1;
+	public const int ENERGY_COLOR_BLUE	= 2;
+	public const int ENERGY_COLOR_GREEN	= 3;
 	
 	public GameObject Gfx;
 	public GameObject GfxShield;

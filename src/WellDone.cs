@@ -30,8 +30,8 @@ public class WellDone : Entity
 		lastWellDone = transform.position.z;
 
 		string welldone = string.Empty;
-		// Range(0, 3) returns only 0 to 2, so the default case never runs.
-		switch (Random.Range(0, 3))
+		// Range(0, 4) returns 0 to 3; 3 takes the default case.
+		switch (Random.Range(0, 4))
 		{
 		case 0: welldone = Language.Get("Excellent!"); break;
 		case 1: welldone = Language.Get("Perfect!"); break;

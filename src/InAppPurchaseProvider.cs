@@ -1,0 +1,6 @@
+public enum InAppPurchaseProvider
+{
+	None,
+	Google,
+	Amazon
+}
