@@ -71,9 +71,6 @@ public class Commands
 			case "look":
 				output = Look();
 				break;
-			case "dbg":
-				output = World.vessel == null ? "none\n" : string.Format(CultureInfo.InvariantCulture, "ship {0} v {1} shield {2} lives {3} energy {4} win {5} speed {6} t {7} ts {8}\n", World.vessel.transform.position.x + "," + World.vessel.transform.position.y + "," + World.vessel.transform.position.z, World.vessel.rigidbody.velocity.z + " air " + World.vessel.IsInAir + " fall " + World.vessel.IsFalling, World.vessel.shield, Vessel.Lives, World.vessel.currentEnergy, World.cameraFollow.windowPosZ, World.cameraFollow.scrollSpeed, Time.time, Time.timeScale);
-				break;
 			case "quit":
 				quit = true;
 				break;
@@ -125,11 +122,13 @@ public class Commands
 		Frames(1);
 		Host.mouseButton = _fingers > 0;
 		Host.touchCount = _fingers;
+		Frames(1);
+		// After the frame that saw the finger lift, so a screen closed by the tap doesn't also take
+		// the lift as its own (the HUD would pause again on a tap of RESUME GAME).
 		if (target != null && target.active)
 		{
 			Host.Tap(target);
 		}
-		Frames(1);
 		return string.Empty;
 	}
 
@@ -144,7 +143,7 @@ public class Commands
 		{
 			found = Shown().Where(g => g.name == pName).ToList();
 		}
-		return found.OrderBy(g => Rank(g)).ThenBy(g => Order(g)).FirstOrDefault();
+		return found.OrderBy(g => Rank(g)).ThenBy(g => Order(g), ScreenOrder).FirstOrDefault();
 	}
 
 	private static int Rank(GameObject pObject)
@@ -153,12 +152,15 @@ public class Commands
 		return button == null ? 2 : (button.enabled ? 0 : 1);
 	}
 
-	/// <summary>The scene's name, then every text on screen, top to bottom, left to right.</summary>
+	/// <summary>
+	/// The scene's name, then every text on screen: the nearest layer first (a screen shown over
+	/// another), each top to bottom, left to right.
+	/// </summary>
 	public static string Look()
 	{
 		StringBuilder output = new StringBuilder("scene " + Host.loadedScene + "\n");
 		IEnumerable<GameObject> texts = Shown().Where(g => !string.IsNullOrEmpty(Text(g)) && g.renderer != null && g.renderer.enabled);
-		foreach (GameObject text in texts.OrderBy(g => Order(g)).ThenBy(g => Text(g), StringComparer.Ordinal))
+		foreach (GameObject text in texts.OrderBy(g => Order(g), ScreenOrder).ThenBy(g => Text(g), StringComparer.Ordinal))
 		{
 			foreach (string line in Text(text).Split('\n'))
 			{
@@ -192,10 +194,16 @@ public class Commands
 			&& point.z >= pCamera.near && point.z <= pCamera.far;
 	}
 
-	/// <summary>Top to bottom, then left to right, in whole screen pixels.</summary>
-	private static long Order(GameObject pObject)
+	/// <summary>Nearest first, then top to bottom, then left to right.</summary>
+	private static readonly IComparer<Vector3> ScreenOrder = Comparer<Vector3>.Create(delegate(Vector3 pA, Vector3 pB)
+	{
+		return pA.z != pB.z ? pA.z.CompareTo(pB.z) : pA.y != pB.y ? pB.y.CompareTo(pA.y) : pA.x.CompareTo(pB.x);
+	});
+
+	/// <summary>The screen point in whole pixels, its depth in whole units.</summary>
+	private static Vector3 Order(GameObject pObject)
 	{
 		Vector3 point = Camera.main.WorldToScreenPoint(pObject.transform.position);
-		return (long)Math.Round(Screen.height - point.y) * 100000 + (long)Math.Round(point.x);
+		return new Vector3(Mathf.Round(point.x), Mathf.Round(point.y), Mathf.Round(point.z));
 	}
 }

@@ -31,6 +31,7 @@ public static class Levels
 		Pickup<LifeOrb>("LifeOrb", 450).Sfx = Scenes.Clip("LifeOrb");
 		Pickup<LifeOrb>("LifeOrb", 550).Sfx = Scenes.Clip("LifeOrb");
 		Checkpoint checkpoint = Across<Checkpoint>("Checkpoint", 700, 10, true);
+		// Its renderer on a child, which Shield moves aside to hide it.
 		GameObject shield = Scenes.Obj("Shield", checkpoint.gameObject, 0, 0);
 		SphereCollider shieldCollider = shield.AddComponent<SphereCollider>();
 		shieldCollider.radius = 16;
@@ -39,7 +40,8 @@ public static class Levels
 		shield.AddComponent<Shield>().sfx = Scenes.Clip("ShieldUp");
 		Across<Bump>("Bump", 850, 40, true).Sfx = Scenes.Clip("Bump");
 		Across<AbyssCollision>("Abyss", 1000, 120, true).tag = "Abyss";
-		EnergySourceCollision energy = Across<EnergySourceCollision>("EnergySource", 1150, 20, true);
+		// Deep enough to hold a ship that jumped the pit from the bump and lands on it.
+		EnergySourceCollision energy = Across<EnergySourceCollision>("EnergySource", 1150, 150, true);
 		energy.color = EnergySourceCollision.RED;
 		energy.Sfx = Scenes.Clip("Energy");
 		if (matrix)
@@ -85,7 +87,7 @@ public static class Levels
 		Turret turret = Scenes.Obj("Turret", null, 300, 0, 1100).AddComponent<Turret>();
 		turret.tag = "Turret";
 		Scenes.Sprite("Gfx", turret.gameObject, 0, 0);
-		turret.direction = 0;
+		// Direction 0 fires along +z; the reload time is in seconds.
 		turret.reloadtimeSetting = new float[] { 1, 1 };
 		turret.Sfx = Scenes.Clip("Bullet");
 		Windmill();
@@ -156,27 +158,27 @@ public static class Levels
 	/// <summary>The camera looks down on the track; the HUD and its screens lie in its view.</summary>
 	private static void CameraAndHud()
 	{
-		GameObject camera = Scenes.Camera(Track, 500, 300);
+		GameObject camera = Scenes.MainCamera(Track, 500, 300);
 		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
 		camera.AddComponent<CameraFollow>();
 		GameObject hud = Scenes.Obj("Hud", camera, 0, 0, 100);
+		Hud h = hud.AddComponent<Hud>();
 		GameObject lives = Scenes.Mesh("Lives", hud, 140, 215, "");
 		GameObject orbs = Scenes.Mesh("Orbs", hud, -100, 215, "");
 		GameObject lifeOrbIcon = Scenes.Sprite("LifeOrbIcon", hud, -140, 215);
 		GameObject livesIcon = Scenes.Sprite("LivesIcon", hud, 100, 215);
 
-		GameObject pause = Scenes.Obj("PauseScreen", hud, 0, 0);
+		// Each screen shown over another lies nearer the camera.
+		GameObject pause = Scenes.Obj("PauseScreen", hud, 0, 0, -10);
 		PauseScreen pauseScreen = pause.AddComponent<PauseScreen>();
 		pauseScreen.lblTitle = Scenes.Text("Title", pause, 0, 150, "");
 		pauseScreen.btn0 = Scenes.Button("Resume", pause, 0, 60, "");
 		pauseScreen.btn1 = Scenes.Button("Options", pause, 0, 20, "");
 		pauseScreen.btn2 = Scenes.Button("Restart", pause, 0, -20, "");
 		pauseScreen.btn3 = Scenes.Button("MainMenu", pause, 0, -60, "");
-		Scenes.Options<IngameOptionScreen>(hud);
-		Scenes.Calibrate(hud);
-		Scenes.Confirm<ConfirmScreen>(hud);
-
-		Hud h = hud.AddComponent<Hud>();
+		Scenes.Options<IngameOptionScreen>(hud, -20);
+		Scenes.Calibrate(hud, -30);
+		Scenes.Confirm<ConfirmScreen>(hud, -40);
 		h.GfxTextLives = lives;
 		h.GfxTextOrbs = orbs;
 		h.GfxIconLifeOrb = lifeOrbIcon;
@@ -198,9 +200,9 @@ public static class Levels
 		bullet.tag = Constants.TagBullet;
 		bullet.AddComponent<Rigidbody>();
 		bullet.AddComponent<SphereCollider>().radius = 8;
-		Bullet b = bullet.AddComponent<Bullet>();
-		b.Gfx = Scenes.Sprite("Gfx", bullet, 0, 0);
-		b.Sfx = Scenes.Clip("BulletDie");
+		Bullet shot = bullet.AddComponent<Bullet>();
+		shot.Gfx = Scenes.Sprite("Gfx", bullet, 0, 0);
+		shot.Sfx = Scenes.Clip("BulletDie");
 		pool.Entries = new ObjectPool.ObjectPoolEntry[]
 		{
 			Entry(textMessage, 2),
@@ -211,7 +213,7 @@ public static class Levels
 			Entry(WithAnim<Particle>("Particle"), 10),
 			Entry(WithAnim<Shockwave>("Shockwave"), 6),
 			Entry(blast.AddComponent<Blast>(), 4),
-			Entry(b, 6),
+			Entry(shot, 6),
 		};
 	}
 
@@ -242,7 +244,10 @@ public static class Levels
 		shuttle.gameObject.AddComponent<EndOfLevel>().Sfx = Scenes.Clip("EndOfLevel");
 	}
 
-	/// <summary>Its rods turn on the x-z plane and stop short of the track.</summary>
+	/// <summary>
+	/// Its rods turn on the x-z plane and stop short of the track: with three bullets a rod they sweep
+	/// out to x = 116, the ship's edge on the track is at x = 140.
+	/// </summary>
 	private static void Windmill()
 	{
 		GameObject g = Box("Windmill", 20, 1650, 300, 300, true);

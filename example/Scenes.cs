@@ -19,12 +19,12 @@ public static class Scenes
 			Host.RegisterScene("level1-" + level, delegate { Levels.Build(level); });
 		}
 		Host.RegisterScene("LevelComplete", LevelComplete);
-		Host.RegisterScene("StubLoader", delegate { Camera(0, 0, -100); Obj("StubLoader", null, 0, 0).AddComponent<StubLoader>(); });
+		Host.RegisterScene("StubLoader", delegate { MainCamera(0, 0, -100); Obj("StubLoader", null, 0, 0).AddComponent<StubLoader>(); });
 		Host.RegisterScene("PostComplete", PostComplete);
 		Host.RegisterScene("EndOfGame", EndOfGame);
 		// Their content is not in src/: only the camera.
-		Host.RegisterScene("Leaderboard", delegate { Camera(0, 0, -100); });
-		Host.RegisterScene("EpisodeTwo", delegate { Camera(0, 0, -100); });
+		Host.RegisterScene("Leaderboard", delegate { MainCamera(0, 0, -100); });
+		Host.RegisterScene("EpisodeTwo", delegate { MainCamera(0, 0, -100); });
 	}
 
 	// ---- helpers
@@ -42,7 +42,7 @@ public static class Scenes
 	}
 
 	/// <summary>The camera named "Main Camera", tagged MainCamera, showing the 320 x 480 screen.</summary>
-	internal static GameObject Camera(float pX, float pY, float pZ)
+	internal static GameObject MainCamera(float pX, float pY, float pZ)
 	{
 		GameObject g = Obj("Main Camera", null, pX, pY, pZ);
 		g.tag = "MainCamera";
@@ -120,9 +120,9 @@ public static class Scenes
 	}
 
 	/// <summary>YES, NO and a title; an Alert also has a body text.</summary>
-	internal static T Confirm<T>(GameObject pParent) where T : ConfirmScreen
+	internal static T Confirm<T>(GameObject pParent, float pZ) where T : ConfirmScreen
 	{
-		GameObject g = Obj(typeof(T).Name, pParent, 0, 0);
+		GameObject g = Obj(typeof(T).Name, pParent, 0, 0, pZ);
 		T screen = g.AddComponent<T>();
 		screen.lblTitle = Text("Title", g, 0, 80, "");
 		screen.btn0 = Button("Yes", g, -60, -40, "YES");
@@ -136,9 +136,9 @@ public static class Scenes
 	}
 
 	/// <summary>Music, sound effects, vibration, calibrate and back (the main menu's adds two rows).</summary>
-	internal static T Options<T>(GameObject pParent) where T : IngameOptionScreen
+	internal static T Options<T>(GameObject pParent, float pZ) where T : IngameOptionScreen
 	{
-		GameObject g = Obj("OptionScreen", pParent, 0, 0);
+		GameObject g = Obj("OptionScreen", pParent, 0, 0, pZ);
 		T screen = g.AddComponent<T>();
 		screen.FlipperMusic = Flipper("Music", g, 110);
 		screen.FlipperSoundEffects = Flipper("Sound", g, 50);
@@ -149,9 +149,9 @@ public static class Scenes
 	}
 
 	/// <summary>The texts are string IDs, which the screen reads.</summary>
-	internal static CalibrateScreen Calibrate(GameObject pParent)
+	internal static CalibrateScreen Calibrate(GameObject pParent, float pZ)
 	{
-		GameObject g = Obj("CalibrateScreen", pParent, 0, 0);
+		GameObject g = Obj("CalibrateScreen", pParent, 0, 0, pZ);
 		CalibrateScreen screen = g.AddComponent<CalibrateScreen>();
 		screen.Title = Text("Title", g, 0, 150, "CALIBRATE");
 		screen.ButtonCalibrate = Button("Calibrate", g, 0, 0, "CALIBRATE");
@@ -182,8 +182,9 @@ public static class Scenes
 
 	private static void MainMenu()
 	{
-		Camera(0, 0, -100);
+		MainCamera(0, 0, -100);
 		GameObject root = Obj("MainMenu", null, 0, 0);
+		MainMenuScreen screen = root.AddComponent<MainMenuScreen>();
 		GameObject buttons = Obj("Buttons", root, 0, 0);
 		string[] ids = { "NEW GAME", "CONTINUE GAME", "OPTIONS", "LEADERBOARDS", "EPISODE TWO" };
 		GameObject[] b = new GameObject[ids.Length];
@@ -191,13 +192,12 @@ public static class Scenes
 		{
 			b[i] = Button(ids[i], buttons, 0, 90 - 40 * i, ids[i]);
 		}
-		OptionScreen options = Options<OptionScreen>(root);
+		// Each screen shown over another lies nearer the camera.
+		OptionScreen options = Options<OptionScreen>(root, -10);
 		options.FlipperDifficulty = Flipper("Difficulty", options.gameObject, 170);
 		options.BtnFacebookConnect = Button("Facebook", options.gameObject, 0, -70, "CONNECT TO FACEBOOK");
-		Calibrate(root);
-		Confirm<Alert>(root);
-
-		MainMenuScreen screen = root.AddComponent<MainMenuScreen>();
+		Calibrate(root, -20);
+		Confirm<Alert>(root, -30);
 		screen.btn0 = b[0];
 		screen.btn1 = b[1];
 		screen.btn2 = b[2];
@@ -210,7 +210,7 @@ public static class Scenes
 
 	private static void LevelSelect()
 	{
-		GameObject camera = Camera(0, 0, -100);
+		GameObject camera = MainCamera(0, 0, -100);
 		GameObject root = Obj("LevelSelect", null, 0, 0);
 		LevelCircle(root, 40);
 		// The screen's raycast finds these, named by level number.
@@ -246,7 +246,7 @@ public static class Scenes
 	/// </summary>
 	private static void LoadLevel()
 	{
-		Camera(-1000, 0, -100);
+		MainCamera(-1000, 0, -100);
 		GameObject root = Obj("LoadLevel", null, -1000, 0);
 		LoadLevelScreen screen = root.AddComponent<LoadLevelScreen>();
 		screen.title = Text("Title", root, 0, 180, "");
@@ -274,8 +274,9 @@ public static class Scenes
 	/// <summary>Orbs, lives, time and the overall result; the time section also shows the best time.</summary>
 	private static void LevelComplete()
 	{
-		GameObject camera = Camera(0, 0, -100);
+		GameObject camera = MainCamera(0, 0, -100);
 		GameObject root = Obj("LevelComplete", null, 0, 0);
+		LevelCompleteScreen screen = root.AddComponent<LevelCompleteScreen>();
 		GameObject orbs = Section<LevelCompleteSection>(root, 170, "ORBS");
 		GameObject lives = Section<LevelCompleteSection>(root, 125, "LIVES");
 		GameObject time = Section<LevelCompleteTimeSection>(root, 80, "YOUR TIME");
@@ -296,8 +297,7 @@ public static class Scenes
 		superStar.btn0 = Button("PostSuperStar", super, 0, -120, "POST TO FACEBOOK");
 		superStar.btn1 = Button("ContinueSuperStar", super, 0, -170, "CONTINUE");
 
-		Confirm<Alert>(root);
-		LevelCompleteScreen screen = root.AddComponent<LevelCompleteScreen>();
+		Confirm<Alert>(root, -10);
 		screen.OrbsGroup = orbs;
 		screen.PlayerGroup = lives;
 		screen.TimeGroup = time;
@@ -324,7 +324,7 @@ public static class Scenes
 
 	private static void PostComplete()
 	{
-		Camera(0, 0, -100);
+		MainCamera(0, 0, -100);
 		GameObject root = Obj("PostComplete", null, 0, 0);
 		// Beside the screen, which takes every text below it as a string ID.
 		GameObject board = Obj("LeaderboardView", null, 0, 0);
@@ -348,13 +348,13 @@ public static class Scenes
 		screen.ButtonMainMenu = Button("MainMenu", root, 0, -185, "MAIN MENU");
 		screen.ButtonFacebook = Button("Facebook", root, 0, -220, "POST TO FACEBOOK");
 		screen.GfxLeaderboardView = board;
-		Confirm<ConfirmScreen>(root);
+		Confirm<ConfirmScreen>(root, -10);
 	}
 
 	/// <summary>The congratulation: the screen writes its text into its one SimpleText.</summary>
 	private static void EndOfGame()
 	{
-		Camera(0, 0, -100);
+		MainCamera(0, 0, -100);
 		GameObject root = Obj("YouAreGood", null, 0, 0);
 		Text("Text", root, 0, 40, "");
 		root.AddComponent<YouAreGoodScreen>();

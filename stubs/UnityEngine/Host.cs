@@ -237,9 +237,10 @@ namespace UnityEngine
 
 		private static void Broadcast(string pName)
 		{
-			foreach (MonoBehaviour b in _all.OfType<MonoBehaviour>().ToList())
+			// Only behaviours live when the pass begins: one switched on during it waits for the next frame.
+			foreach (MonoBehaviour b in _all.OfType<MonoBehaviour>().Where(b => b._live && b._started).ToList())
 			{
-				if (b._live && b._started)
+				if (b._live)
 				{
 					MonoBehaviour.Message(b, pName);
 				}

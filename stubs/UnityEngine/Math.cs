@@ -54,7 +54,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 pA, Vector3 pB) { return new Vector3(pA.x - pB.x, pA.y - pB.y, pA.z - pB.z); }
 		public static Vector3 operator -(Vector3 pA) { return new Vector3(-pA.x, -pA.y, -pA.z); }
 		public static Vector3 operator *(Vector3 pA, float pF) { return new Vector3(pA.x * pF, pA.y * pF, pA.z * pF); }
-		public static Vector3 operator *(float pF, Vector3 pA) { return pA * pF; }
 		public static Vector3 operator /(Vector3 pA, float pF) { return new Vector3(pA.x / pF, pA.y / pF, pA.z / pF); }
 	}
 

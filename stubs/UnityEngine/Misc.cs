@@ -173,7 +173,6 @@ namespace UnityEngine
 			store.strings.Remove(pKey);
 		}
 
-		public static void DeleteAll() { _store = new Store(); }
 
 		public static void Save()
 		{

@@ -1,0 +1,153 @@
+using System.Linq;
+using Beltalix;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level-complete scoring, the stored progress and settings, and the store's paths.</summary>
+public class ScoreRuleTests : GameTest
+{
+	private const string UnlockAll = "darknebula.ep1.unlockalllevels";
+
+	private UserSettings settings { get { return UserSettings.I; } }
+
+	/// <summary>Finishes a level of 20 orbs as World hands it on; returns the overall star.</summary>
+	private StarValue Complete(int pLevel, double pTime, int pOrbs = 20, int pLivesLost = 0, int pShieldsLost = 0, bool pExpert = false)
+	{
+		LevelCompleteScreen.Result = new LevelCompleteResult { LevelNum = pLevel, CompletionTime = (float)pTime, Expert = pExpert, OrbsCollected = pOrbs, OrbsOnLevel = 20, PlayerLivesLost = pLivesLost, PlayerLostShields = pShieldsLost };
+		Load("LevelComplete");
+		return LevelCompleteScreen.Result.Star;
+	}
+
+	[Theory]
+	[InlineData(20, 0, 0, 112, false, StarValue.Gold)]
+	[InlineData(15, 0, 0, 112, false, StarValue.Silver)]
+	[InlineData(14, 0, 0, 112, false, StarValue.Bronze)]
+	[InlineData(20, 0, 1, 112, false, StarValue.Silver)]
+	[InlineData(20, 1, 1, 112, false, StarValue.Bronze)]
+	[InlineData(20, 0, 0, 112.5, false, StarValue.Silver)]
+	[InlineData(20, 0, 0, 131.9, false, StarValue.Silver)]
+	[InlineData(20, 0, 0, 132, false, StarValue.Bronze)]
+	[InlineData(20, 0, 0, 90, true, StarValue.Gold)]
+	[InlineData(20, 0, 0, 91, true, StarValue.Silver)]
+	[InlineData(15, 0, 1, 140, false, StarValue.Bronze)]
+	public void EachStarHasItsThresholdsAndTheOverallIsTheLowest(int pOrbs, int pLivesLost, int pShieldsLost, double pTime, bool pExpert, StarValue pStar)
+	{
+		Assert.Equal(pStar, Complete(1, pTime, pOrbs, pLivesLost, pShieldsLost, pExpert));
+		Assert.Equal((int)pStar + 1, settings.GetLevelStar(1, pExpert));
+	}
+
+	[Fact]
+	public void ParTablesHoldTenLevelsForEachMode()
+	{
+		int[] normal = Enumerable.Range(1, 10).Select(l => LevelCompleteScreen.GetLevelParTime(l, false)).ToArray();
+		int[] expert = Enumerable.Range(1, 10).Select(l => LevelCompleteScreen.GetLevelParTime(l, true)).ToArray();
+		Assert.Equal(new[] { 112, 62, 109, 134, 112, 72, 140, 112, 152, 195 }, normal);
+		Assert.Equal(new[] { 90, 42, 98, 120, 95, 47, 107, 90, 120, 140 }, expert);
+	}
+
+	[Fact]
+	public void BestTimeIsKeptUntilBeatenInItsOwnMode()
+	{
+		Complete(3, 100);
+		Complete(3, 120);
+		Assert.Equal(100f, settings.GetBestTime(3, false));
+		Complete(3, 90);
+		Assert.Equal(90f, settings.GetBestTime(3, false));
+		Assert.Equal(0f, settings.GetBestTime(3, true));
+	}
+
+	[Fact]
+	public void StarIsStoredOnlyWhenRaised()
+	{
+		Complete(2, 500);
+		Assert.Equal(1, settings.GetLevelStar(2, false));
+		Complete(2, 62);
+		Complete(2, 70, 15);
+		Assert.Equal(3, settings.GetLevelStar(2, false));
+	}
+
+	[Fact]
+	public void NextLevelUnlocksOnlyUpwardWithinTen()
+	{
+		Complete(4, 500);
+		Assert.Equal(5, settings.GetMaxSelectableLevel());
+		Complete(2, 500);
+		Assert.Equal(5, settings.GetMaxSelectableLevel());
+		Assert.Equal(3, settings.GetLastSelectedLevel());
+		Complete(10, 500);
+		Assert.Equal(10, settings.GetMaxSelectableLevel());
+		Assert.Equal(10, settings.GetLastSelectedLevel());
+	}
+
+	[Fact]
+	public void FirstReadsStoreTheDefaultsAndStoredValuesOutliveARestart()
+	{
+		Quaternion centre = settings.centerCalibration;
+		Assert.False(settings.GetExpert());
+		Assert.True(settings.GetVibration());
+		Assert.True(settings.GetPostResults());
+		Assert.Equal(1, settings.GetLastSelectedLevel());
+		Assert.Equal(Language.Get("Player"), settings.GetUserName());
+		Assert.False(settings.GetHasAnyProgress());
+		settings.SetVibration(false);
+		settings.SetUserName("ACE");
+		Host.acceleration = new Vector3(0.2f, 0.5f, -0.8f);
+		settings.Calibrate();
+		UserSettings restarted = new UserSettings();
+		Assert.False(restarted.GetVibration());
+		Assert.Equal("ACE", restarted.GetUserName());
+		Assert.Equal(settings.centerCalibration, restarted.centerCalibration);
+		Assert.NotEqual(centre, restarted.centerCalibration);
+	}
+
+	[Fact]
+	public void ResetToDefaultsErasesProgressAndSettings()
+	{
+		Quaternion centre = settings.centerCalibration;
+		Complete(1, 100);
+		settings.SetExpert(true);
+		Host.acceleration = new Vector3(0.2f, 0.5f, -0.8f);
+		settings.Calibrate();
+		settings.ResetToDefaults();
+		Assert.False(settings.GetHasAnyProgress());
+		Assert.Equal(0f, settings.GetBestTime(1, false));
+		Assert.Equal(1, settings.GetMaxSelectableLevel());
+		Assert.False(settings.expert);
+		Assert.Equal(centre, settings.centerCalibration);
+	}
+
+	[Fact]
+	public void UnlockedLevelsStayWithinTenUntilThePurchaseOpensAll()
+	{
+		settings.SetMaxSelectableLevel(15);
+		Assert.Equal(10, settings.GetMaxSelectableLevel());
+		settings.SetMaxSelectableLevel(0);
+		Assert.Equal(1, settings.GetMaxSelectableLevel());
+		PurchaseManager.RecordPurchaseForTest(UnlockAll);
+		DarkNebulaStore.Instance.Init();
+		Assert.Equal(10, settings.GetMaxSelectableLevel());
+		Assert.True(settings.GetIsPayingUser());
+	}
+
+	[Fact]
+	public void PurchaseFailsUnpaidAndSucceedsOnceBought()
+	{
+		DarkNebulaStore store = DarkNebulaStore.Instance;
+		string finished = null;
+		bool? canceled = null;
+		store.onPurchaseFinished += pId => finished = pId;
+		store.onPurchaseFailed += (pCanceled, pId, pMessage) => canceled = pCanceled;
+		store.TryPurchaseUnlockAllLevels();
+		Assert.False(canceled);
+		Assert.Null(finished);
+		Assert.False(DarkNebulaStore.HasUnlockedAllLevels());
+		Assert.False(settings.GetIsPayingUser());
+		Assert.Equal(1, settings.GetMaxSelectableLevel());
+		PurchaseManager.RecordPurchaseForTest(UnlockAll);
+		store.TryPurchaseUnlockAllLevels();
+		Assert.Equal(UnlockAll, finished);
+		Assert.True(DarkNebulaStore.HasUnlockedAllLevels());
+		Assert.True(settings.GetIsPayingUser());
+		Assert.Equal(10, settings.GetMaxSelectableLevel());
+	}
+}

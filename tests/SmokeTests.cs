@@ -1,0 +1,11 @@
+using Xunit;
+
+public class SmokeTests : GameTest
+{
+	[Fact]
+	public void MainMenuShows()
+	{
+		Load("MainMenu");
+		Assert.Contains("NEW GAME", Look());
+	}
+}
