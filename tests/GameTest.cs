@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +21,7 @@ public abstract class GameTest
 		string prefs = Path.Combine(Path.GetTempPath(), "standin-test-prefs-" + Environment.ProcessId + ".json");
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
 		File.Delete(prefs);
+		CultureInfo.CurrentUICulture = new CultureInfo("en-US");
 		Restart();
 	}
 
@@ -42,7 +45,14 @@ public abstract class GameTest
 			}
 			if (type.TypeInitializer != null)
 			{
-				type.TypeInitializer.Invoke(null, null);
+				// Invoke does nothing once the initializer has run: call it through its pointer.
+				DynamicMethod initializer = new DynamicMethod("cctor", typeof(void), Type.EmptyTypes, type.Module, true);
+				ILGenerator il = initializer.GetILGenerator();
+				il.Emit(OpCodes.Ldc_I8, (long)type.TypeInitializer.MethodHandle.GetFunctionPointer());
+				il.Emit(OpCodes.Conv_I);
+				il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, typeof(void), Type.EmptyTypes, null);
+				il.Emit(OpCodes.Ret);
+				((Action)initializer.CreateDelegate(typeof(Action)))();
 			}
 		}
 		Scenes.RegisterAll();
