@@ -13,7 +13,7 @@ public static class Levels
 	{
 		bool matrix = pLevel == 11;
 		World world = Scenes.Obj("!World", null, 0, 0).AddComponent<World>();
-		world.Music = Scenes.Clip("LevelMusic");
+		world.Music = Scenes.Clip("LevelMusic", 120);
 		world.MatrixMode = matrix;
 		world.MapHeight = 40;
 		Ship(matrix);

@@ -95,9 +95,9 @@ public static class Scenes
 		return g;
 	}
 
-	internal static AudioClip Clip(string pName)
+	internal static AudioClip Clip(string pName, float pLength = 1)
 	{
-		return Host.MakeClip(pName, 1);
+		return Host.MakeClip(pName, pLength);
 	}
 
 	internal static GameObject Prefab(GameObject pRoot)
@@ -203,7 +203,7 @@ public static class Scenes
 		screen.btn2 = b[2];
 		screen.btn3 = b[3];
 		screen.btn4 = b[4];
-		screen.Music = Clip("MenuMusic");
+		screen.Music = Clip("MenuMusic", 120);
 		screen.FacebookAndroidManagerPrefab = Prefab(new GameObject("FacebookAndroidManager"));
 		screen.EtceteraAndroidManagerPrefab = Prefab(new GameObject("EtceteraAndroidManager"));
 	}
