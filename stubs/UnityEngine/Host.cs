@@ -375,8 +375,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string loadedLevelName { get { return Host.loadedScene; } }
-
 		public static SystemLanguage systemLanguage
 		{
 			get

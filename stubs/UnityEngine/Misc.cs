@@ -19,7 +19,6 @@ namespace UnityEngine
 		private string _playing;
 
 		public bool isPlaying { get { return _playing != null; } }
-		public bool IsPlaying(string pName) { return _playing == pName; }
 		public void Play(string pName) { _playing = pName; }
 		public void Stop() { _playing = null; }
 	}

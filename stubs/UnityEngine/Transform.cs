@@ -61,7 +61,6 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int pIndex) { return _children[pIndex]; }
 
 		// Moves along the object's own axes.
