@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 using AssemblyCSharp;
 
@@ -167,26 +166,14 @@ public class World : MonoBehaviour
 		Application.LoadLevel("LevelComplete");
 	}
 
+	/// <summary>
+	/// CameraFade runs on real time, so this also works on the pause and game over screens, where
+	/// timeScale is zero.
+	/// </summary>
 	public static void LoadLevel(string pScene, float pSeconds)
 	{
-		_instance.StartCoroutine(_instance.FadeOutAndLoad(pScene, pSeconds));
-	}
-
-	/// <summary>
-	/// Waits in real time, so it also runs on the pause and game over screens, where timeScale is
-	/// zero.
-	/// </summary>
-	private IEnumerator FadeOutAndLoad(string pScene, float pSeconds)
-	{
-		_fade.FadeOut(pSeconds);
-
-		float end = Time.realtimeSinceStartup + pSeconds;
-		while (end > Time.realtimeSinceStartup)
-		{
-			yield return null;
-		}
-
-		Application.LoadLevel(pScene);
+		_instance._fade.FadeComplete += delegate { Application.LoadLevel(pScene); };
+		_instance._fade.FadeOut(pSeconds);
 	}
 
 	public static void ResumeMusic()

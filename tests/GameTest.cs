@@ -14,6 +14,9 @@ using Xunit;
 /// </summary>
 public abstract class GameTest
 {
+	/// <summary>The store's product that unlocks every level.</summary>
+	protected const string UnlockAll = "darknebula.ep1.unlockalllevels";
+
 	protected readonly Commands commands = new Commands();
 
 	protected GameTest()

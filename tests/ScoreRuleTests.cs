@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>The level-complete scoring, the stored progress and settings, and the store's paths.</summary>
 public class ScoreRuleTests : GameTest
 {
-	private const string UnlockAll = "darknebula.ep1.unlockalllevels";
-
 	private UserSettings settings { get { return UserSettings.I; } }
 
 	/// <summary>Finishes a level of 20 orbs as World hands it on; returns the overall star.</summary>

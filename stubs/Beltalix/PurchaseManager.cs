@@ -23,14 +23,9 @@ namespace Beltalix
 
 		public static class Options
 		{
-			private static Dictionary<string, object> _values = new Dictionary<string, object>();
-
+			// The store's options (public key, Amazon flag): no store is here to read them.
 			public static void Set(string pKey, object pValue, bool pOverwrite)
 			{
-				if (pOverwrite || !_values.ContainsKey(pKey))
-				{
-					_values[pKey] = pValue;
-				}
 			}
 		}
 

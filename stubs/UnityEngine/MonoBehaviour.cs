@@ -29,11 +29,6 @@ namespace UnityEngine
 			}
 			// Awake may have changed the state.
 			bool live = !_destroyed && g._active && !g._prefab && enabled;
-			if (live == _live)
-			{
-				return;
-			}
-			_live = live;
 			if (!g._active)
 			{
 				foreach (Coroutine c in Host._coroutines)
@@ -41,6 +36,11 @@ namespace UnityEngine
 					c._done |= c._owner == this;
 				}
 			}
+			if (live == _live)
+			{
+				return;
+			}
+			_live = live;
 			Message(this, live ? "OnEnable" : "OnDisable");
 		}
 
@@ -72,13 +72,13 @@ namespace UnityEngine
 
 		private Coroutine StartCoroutine(string pName, object pArg, bool pHasArg)
 		{
-			MethodInfo m = Method(GetType(), pName, pHasArg ? 1 : 0) ?? Method(GetType(), pName, pHasArg ? 0 : 1);
+			MethodInfo m = Method(GetType(), pName, pHasArg ? 1 : 0);
 			if (m == null)
 			{
 				Debug.LogError("Coroutine '" + pName + "' couldn't be started");
 				return null;
 			}
-			return Start((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { pArg } : null), pName);
+			return Start((IEnumerator)m.Invoke(this, pHasArg ? new object[] { pArg } : null), pName);
 		}
 
 		// Stops the coroutines that were started by this name.

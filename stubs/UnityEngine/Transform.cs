@@ -41,7 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal Transform root { get { return _parent == null ? this : _parent.root; } }
 
 		public Vector3 position
 		{
