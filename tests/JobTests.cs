@@ -116,7 +116,8 @@ public class JobTests : GameTest
 		Assert.InRange(rest.y, -0.05f, 0.05f);
 		Assert.Equal(UserSettings.I.centerCalibration.y, EVDAFEN.Storage.persistent.GetQuaternion("centerCalibration").y);
 		Assert.DoesNotContain("CALIBRATE", Play("wait 2.6", "look").Replace("CALIBRATE CONTROLS", ""));
-		Play("tap CALIBRATE CONTROLS", "wait 1", "key Escape", "wait 0.6");
+		Assert.Contains("  CALIBRATE\n  CALIBRATE\n  BACK\n", Play("tap CALIBRATE CONTROLS", "wait 1", "look"));
+		Play("key Escape", "wait 0.6");
 		Assert.DoesNotContain("CALIBRATE", Look().Replace("CALIBRATE CONTROLS", ""));
 	}
 

@@ -48,10 +48,19 @@ namespace UnityEngine
 
 		public void SetActiveRecursively(bool pState)
 		{
-			active = pState;
-			foreach (Transform child in transform._children.ToArray())
+			List<GameObject> tree = new List<GameObject> { this };
+			for (int i = 0; i < tree.Count; i++)
 			{
-				child.gameObject.SetActiveRecursively(pState);
+				tree[i]._active = pState;
+				foreach (Transform child in tree[i].transform._children)
+				{
+					tree.Add(child.gameObject);
+				}
+			}
+			// Messages only once the whole subtree has its state, so an OnEnable sees its children active.
+			foreach (GameObject g in tree)
+			{
+				g.active = pState;
 			}
 		}
 

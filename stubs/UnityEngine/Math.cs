@@ -20,6 +20,7 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float pX, float pY, float pZ) { x = pX; y = pY; z = pZ; }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
