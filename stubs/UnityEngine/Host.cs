@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static TouchScreenKeyboard keyboard { get { return TouchScreenKeyboard.lastOpened; } }
 
-		public static IEnumerable<GameObject> SceneObjects { get { return _objects.Where(g => !g._destroyed).ToList(); } }
+		public static IEnumerable<GameObject> SceneObjects { get { return _objects.ToList(); } }
 
 		public static void RegisterScene(string pName, Action pBuilder) { _scenes[pName] = pBuilder; }
 

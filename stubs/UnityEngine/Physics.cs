@@ -227,11 +227,12 @@ namespace UnityEngine
 			List<Action> messages = new List<Action>();
 			for (int i = 0; i < count; i++)
 			{
-				for (int j = 0; j < count && bodies[i] != null; j++)
+				for (int j = i + 1; j < count; j++)
 				{
-					Rigidbody ra = bodies[Math.Min(i, j)], rb = bodies[Math.Max(i, j)];
-					Collider a = all[Math.Min(i, j)], b = all[Math.Max(i, j)];
-					if ((bodies[j] != null && j <= i) || ReferenceEquals(ra, rb) || _ignored[a.gameObject.layer, b.gameObject.layer]
+					// The same body (or none on either side) makes no contact.
+					Rigidbody ra = bodies[i], rb = bodies[j];
+					Collider a = all[i], b = all[j];
+					if (ReferenceEquals(ra, rb) || _ignored[a.gameObject.layer, b.gameObject.layer]
 						|| min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y || min[i].z > max[j].z || min[j].z > max[i].z)
 					{
 						continue;
