@@ -3,14 +3,13 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part of the game: builds the scenes and passes on the player's typed commands.
-/// The first argument names the first scene (MainMenu when none).
 /// </summary>
 public static class Program
 {
-	public static void Main(string[] pArgs)
+	public static void Main()
 	{
 		Scenes.RegisterAll();
-		Host.LoadScene(pArgs.Length > 0 ? pArgs[0] : "MainMenu");
+		Host.LoadScene("MainMenu");
 		Commands commands = new Commands();
 		string line;
 		while (!Host.quitRequested && (line = System.Console.ReadLine()) != null)

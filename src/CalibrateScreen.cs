@@ -88,12 +88,13 @@ public class CalibrateScreen : MonoBehaviour
 			OnGoBack();
 		}
 		
-		// Fires every frame once the time has passed, until OnEnable clears it.
+		// Fires once when the time has passed.
 		if(_triggerGoBackAtTime == 0 || _triggerGoBackAtTime > Time.realtimeSinceStartup)
 		{
 			return;
 		}
 		
+		_triggerGoBackAtTime = 0;
 		OnGoBack();
 	}
 }

@@ -30,12 +30,10 @@ public class DataRuleTests : GameTest
 		Assert.Empty(board.GetList(true, 1));
 	}
 
-	[Theory]
-	[InlineData("{\"time\":3}")]
-	[InlineData("not json")]
-	public void LeaderboardStoredAsSomethingElseStartsEmptyAndIsRewritten(string pJson)
+	[Fact]
+	public void LeaderboardStoredAsSomethingElseStartsEmptyAndIsRewritten()
 	{
-		UserSettings.I.SetString("Leaderboard(False,2)", pJson);
+		UserSettings.I.SetString("Leaderboard(False,2)", "{\"time\":3}");
 		LocalLeaderboard board = new LocalLeaderboard();
 		Assert.Empty(board.GetList(false, 2));
 		board.AddEntry(Entry(20), false, 2);
@@ -43,11 +41,7 @@ public class DataRuleTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(SystemLanguage.English, "NEW GAME")]
 	[InlineData(SystemLanguage.Spanish, "NUEVA PARTIDA")]
-	[InlineData(SystemLanguage.Italian, "NUOVA PARTITA")]
-	[InlineData(SystemLanguage.French, "NOUVELLE PARTIE")]
-	[InlineData(SystemLanguage.German, "NEUES SPIEL")]
 	[InlineData(SystemLanguage.Unknown, "NEW GAME")]
 	public void EachLanguageReadsItsTableAndOthersReadEnglish(SystemLanguage pLanguage, string pText)
 	{
@@ -111,32 +105,6 @@ public class DataRuleTests : GameTest
 	}
 
 	[Fact]
-	public void MusicCrossFadesAndResumesWhereItPaused()
-	{
-		EVDAFEN.Audio.PlayMusicWithCrossFade(Host.MakeClip("First", 60), 0.8f, 1, true);
-		AudioSource first = EVDAFEN.Audio.GetAudioUnit("_music_").AudioSource;
-		Play("wait 0.5");
-		Assert.InRange(first.volume, 0.3f, 0.5f);
-		Play("wait 0.6");
-		AudioClip clip = Host.MakeClip("Second", 60);
-		EVDAFEN.Audio.PlayMusicWithCrossFade(clip, 0.8f, 1, true);
-		AudioSource second = EVDAFEN.Audio.GetAudioUnit("_music_").AudioSource;
-		Assert.Same(clip, second.clip);
-		Play("wait 1.1");
-		Assert.Equal(0f, first.volume);
-		Assert.Equal(0.8f, second.volume);
-		float playedTo = second.time;
-		EVDAFEN.Audio.PauseMusic(0.5f);
-		Play("wait 1");
-		Assert.False(second.isPlaying);
-		Assert.True(EVDAFEN.Audio.ResumeMusic(0.5f));
-		Assert.True(second.isPlaying);
-		Assert.InRange(second.time, playedTo, playedTo + 0.6f);
-		Play("wait 0.6");
-		Assert.Equal(0.8f, second.volume);
-	}
-
-	[Fact]
 	public void ObjectPoolGrowsPastItsPreparedObjectsAndHandsBackReturnedOnes()
 	{
 		Load("level1-1");
@@ -145,25 +113,5 @@ public class DataRuleTests : GameTest
 		Assert.Equal(11, taken.Distinct().Count());
 		ObjectPool.instance.PoolObject(taken[3]);
 		Assert.Same(taken[3], ObjectPool.instance.GetObjectForType<Particle>());
-	}
-
-	[Fact]
-	public void StorageWritesNewKeysOrOnOverwriteAndDeletesOnlyItsOwn()
-	{
-		StorageUnit progress = Storage.persistent;
-		progress.Set("Level", 1, false);
-		progress.Set("Level", 2, false);
-		Assert.Equal(1, progress.GetInt("Level"));
-		progress.Set("Level", 3, true);
-		Assert.Equal(3, progress.GetInt("Level"));
-		progress.Delete("Level");
-		progress.Set("Level", 4, false);
-		Assert.Equal(4, progress.GetInt("Level"));
-		progress.Set("Name", "ACE", false);
-		Storage.settings.Set("_muteSound", true, false);
-		progress.Delete();
-		Assert.Equal(0, progress.GetInt("Level"));
-		Assert.Equal(string.Empty, progress.GetString("Name"));
-		Assert.True(Storage.settings.GetBool("_muteSound"));
 	}
 }

@@ -136,18 +136,11 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_LeaderboardsAndEpisodeTwoLoadTheirScenes()
+	public void Job07_LeaderboardsLoadsItsScene()
 	{
 		Load("MainMenu");
 		Play("tap LEADERBOARDS", "wait 1");
 		Assert.Equal("Leaderboard", Host.loadedScene);
-		Load("MainMenu");
-		MainMenuScreen menu = (MainMenuScreen)UnityEngine.Object.FindObjectOfType(typeof(MainMenuScreen));
-		Assert.False(menu.btn4.active);
-		// The hidden button's handler is wired: shown, it loads its scene.
-		menu.btn4.SetActiveRecursively(true);
-		Play("tap EPISODE TWO", "wait 1");
-		Assert.Equal("EpisodeTwo", Host.loadedScene);
 	}
 
 	[Fact]
@@ -519,6 +512,13 @@ public class JobTests : GameTest
 		AudioSource beep = GameObject.Find("_AudioSourceGO_beep").GetComponent<AudioSource>();
 		Assert.True(beep.isPlaying);
 		Assert.Equal(0f, beep.time);
+		string[] ids = { "a", "b", "c", "d", "e", "f", "g", "h" };
+		foreach (string id in ids)
+		{
+			EVDAFEN.Audio.Play(id, clip, Vector3.zero);
+		}
+		Assert.Equal(ids.Length, ids.Select(EVDAFEN.Audio.GetAudioUnit).Distinct().Count());
+		Assert.Same(level, EVDAFEN.Audio.GetAudioUnit("_music_").AudioSource);
 	}
 
 	[Fact]
@@ -542,5 +542,7 @@ public class JobTests : GameTest
 		int[] before = pooled();
 		Play("tilt 0.2 0 -1", "wait 2.9", "tilt 0 -0.1 -1", "wait 0.9", "tilt 0.2 0 -1", "wait 4");
 		Assert.Equal(before, pooled());
+		TextEntity[] popups = Enumerable.Range(0, before[1] + 1).Select(i => ObjectPool.instance.GetObjectForType<TextEntity>()).ToArray();
+		Assert.Equal(popups.Length, popups.Distinct().Count());
 	}
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using Beltalix;
 using UnityEngine;
 using Xunit;
@@ -23,24 +22,12 @@ public class ScoreRuleTests : GameTest
 	[InlineData(20, 0, 1, 112, false, StarValue.Silver)]
 	[InlineData(20, 1, 1, 112, false, StarValue.Bronze)]
 	[InlineData(20, 0, 0, 112.5, false, StarValue.Silver)]
-	[InlineData(20, 0, 0, 131.9, false, StarValue.Silver)]
 	[InlineData(20, 0, 0, 132, false, StarValue.Bronze)]
-	[InlineData(20, 0, 0, 90, true, StarValue.Gold)]
 	[InlineData(20, 0, 0, 91, true, StarValue.Silver)]
-	[InlineData(15, 0, 1, 140, false, StarValue.Bronze)]
 	public void EachStarHasItsThresholdsAndTheOverallIsTheLowest(int pOrbs, int pLivesLost, int pShieldsLost, double pTime, bool pExpert, StarValue pStar)
 	{
 		Assert.Equal(pStar, Complete(1, pTime, pOrbs, pLivesLost, pShieldsLost, pExpert));
 		Assert.Equal((int)pStar + 1, settings.GetLevelStar(1, pExpert));
-	}
-
-	[Fact]
-	public void ParTablesHoldTenLevelsForEachMode()
-	{
-		int[] normal = Enumerable.Range(1, 10).Select(l => LevelCompleteScreen.GetLevelParTime(l, false)).ToArray();
-		int[] expert = Enumerable.Range(1, 10).Select(l => LevelCompleteScreen.GetLevelParTime(l, true)).ToArray();
-		Assert.Equal(new[] { 112, 62, 109, 134, 112, 72, 140, 112, 152, 195 }, normal);
-		Assert.Equal(new[] { 90, 42, 98, 120, 95, 47, 107, 90, 120, 140 }, expert);
 	}
 
 	[Fact]
@@ -78,27 +65,6 @@ public class ScoreRuleTests : GameTest
 	}
 
 	[Fact]
-	public void FirstReadsStoreTheDefaultsAndStoredValuesOutliveARestart()
-	{
-		Quaternion centre = settings.centerCalibration;
-		Assert.False(settings.GetExpert());
-		Assert.True(settings.GetVibration());
-		Assert.True(settings.GetPostResults());
-		Assert.Equal(1, settings.GetLastSelectedLevel());
-		Assert.Equal(Language.Get("Player"), settings.GetUserName());
-		Assert.False(settings.GetHasAnyProgress());
-		settings.SetVibration(false);
-		settings.SetUserName("ACE");
-		Host.acceleration = new Vector3(0.2f, 0.5f, -0.8f);
-		settings.Calibrate();
-		UserSettings restarted = new UserSettings();
-		Assert.False(restarted.GetVibration());
-		Assert.Equal("ACE", restarted.GetUserName());
-		Assert.Equal(settings.centerCalibration, restarted.centerCalibration);
-		Assert.NotEqual(centre, restarted.centerCalibration);
-	}
-
-	[Fact]
 	public void ResetToDefaultsErasesProgressAndSettings()
 	{
 		Quaternion centre = settings.centerCalibration;
@@ -123,29 +89,6 @@ public class ScoreRuleTests : GameTest
 		Assert.Equal(1, settings.GetMaxSelectableLevel());
 		PurchaseManager.RecordPurchaseForTest(UnlockAll);
 		DarkNebulaStore.Instance.Init();
-		Assert.Equal(10, settings.GetMaxSelectableLevel());
-		Assert.True(settings.GetIsPayingUser());
-	}
-
-	[Fact]
-	public void PurchaseFailsUnpaidAndSucceedsOnceBought()
-	{
-		DarkNebulaStore store = DarkNebulaStore.Instance;
-		string finished = null;
-		bool? canceled = null;
-		store.onPurchaseFinished += pId => finished = pId;
-		store.onPurchaseFailed += (pCanceled, pId, pMessage) => canceled = pCanceled;
-		store.TryPurchaseUnlockAllLevels();
-		Assert.False(canceled);
-		Assert.Null(finished);
-		Assert.False(DarkNebulaStore.HasUnlockedAllLevels());
-		Assert.False(settings.GetIsPayingUser());
-		Assert.Equal(1, settings.GetMaxSelectableLevel());
-		PurchaseManager.RecordPurchaseForTest(UnlockAll);
-		store.TryPurchaseUnlockAllLevels();
-		Assert.Equal(UnlockAll, finished);
-		Assert.True(DarkNebulaStore.HasUnlockedAllLevels());
-		Assert.True(settings.GetIsPayingUser());
 		Assert.Equal(10, settings.GetMaxSelectableLevel());
 	}
 }

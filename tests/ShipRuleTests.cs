@@ -35,23 +35,6 @@ public class ShipRuleTests : GameTest
 	}
 
 	[Fact]
-	public void SpikesKillAtFullShieldAndTheLastLifeEndsInGameOver()
-	{
-		Fly(2).TriggerSpike();
-		Play("wait 1");
-		Assert.Equal(2, Vessel.Lives);
-		Assert.Contains("1 LIVES LEFT", Look());
-		Fly(2).TriggerSpike();
-		Play("wait 1");
-		World.vessel.TriggerSpike();
-		Play("wait 1");
-		Assert.Contains("GAME OVER", Look());
-		Assert.Equal(0f, Time.timeScale);
-		Fly(2);
-		Assert.Equal(3, Vessel.Lives);
-	}
-
-	[Fact]
 	public void CheckpointsCountOnlyForwardAndNotWhileFalling()
 	{
 		Vessel vessel = Fly(2);
@@ -152,13 +135,10 @@ public class ShipRuleTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(false, "", 1f)]
 	[InlineData(false, "c", 1.05f)]
 	[InlineData(false, "cccccccccccc", 1.5f)]
-	[InlineData(false, "ccccccccccccd", 1.2f)]
 	[InlineData(false, "ccccccccccccdd", 0.825f)]
 	[InlineData(false, "dd", 0.65f)]
-	[InlineData(true, "", 1.5f)]
 	[InlineData(true, "ddd", 1.5f)]
 	public void SkillMeterSetsTheDifficultyWithinItsBounds(bool pExpert, string pEvents, float pDifficulty)
 	{

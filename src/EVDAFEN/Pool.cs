@@ -17,14 +17,11 @@ namespace EVDAFEN
 	{
 		private Func<T> _create;
 
-		private bool _grow;
-
 		private Stack<T> _available = new Stack<T>();
 
 		public Pool(Func<T> pCreate, int pCount, bool pGrow)
 		{
 			_create = pCreate;
-			_grow = pGrow;
 			for (int i = 0; i < pCount; i++)
 			{
 				_available.Push(_create());
@@ -37,17 +34,15 @@ namespace EVDAFEN
 			{
 				return _available.Pop();
 			}
-			// An empty pool that may not grow hands out nothing.
-			if (!_grow)
-			{
-				return default(T);
-			}
 			return _create();
 		}
 
 		public void Recycle(T pItem)
 		{
-			_available.Push(pItem);
+			if (!_available.Contains(pItem))
+			{
+				_available.Push(pItem);
+			}
 		}
 	}
 }

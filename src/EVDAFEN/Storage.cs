@@ -93,10 +93,6 @@ namespace EVDAFEN
 		public Quaternion GetQuaternion(string pKey)
 		{
 			string[] parts = GetString(pKey).Split(',');
-			if (parts.Length != 4)
-			{
-				return Quaternion.identity;
-			}
 			return new Quaternion(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture), float.Parse(parts[3], CultureInfo.InvariantCulture));
 		}
 

@@ -21,17 +21,9 @@ public static class SelvoroJSON
 		}
 	}
 
-	// Gives null for a value JSON cannot hold (e.g. NaN).
 	public static string jsonEncode(object pValue)
 	{
-		try
-		{
-			return JsonSerializer.Serialize(pValue);
-		}
-		catch (Exception)
-		{
-			return null;
-		}
+		return JsonSerializer.Serialize(pValue);
 	}
 
 	private static object ToObject(JsonElement pElement)

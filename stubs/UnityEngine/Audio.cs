@@ -7,7 +7,7 @@ namespace UnityEngine
 		public float length { get; private set; }
 
 		// Blank clips, made by the host as the game's sounds are missing.
-		public AudioClip(string pName, float pLength)
+		internal AudioClip(string pName, float pLength)
 		{
 			name = pName;
 			length = pLength;

@@ -273,7 +273,7 @@ namespace UnityEngine
 			}
 		}
 
-		// OnDisable, then OnDestroy, for a GameObject's subtree or a single component.
+		// OnDisable for a GameObject's subtree, children before their parent, or for a single component.
 		private static void DestroyNow(Object pObject)
 		{
 			if (pObject._destroyed)
@@ -299,13 +299,6 @@ namespace UnityEngine
 					MonoBehaviour.Message(b, "OnDisable");
 				}
 			}
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>())
-			{
-				if (b._awoken)
-				{
-					MonoBehaviour.Message(b, "OnDestroy");
-				}
-			}
 			foreach (Component c in components)
 			{
 				c._destroyed = true;
@@ -323,11 +316,11 @@ namespace UnityEngine
 		private static void Subtree(GameObject pObject, List<Object> pObjects, List<Component> pComponents)
 		{
 			pObjects.Add(pObject);
-			pComponents.AddRange(pObject._components);
 			foreach (Transform child in pObject.transform._children)
 			{
 				Subtree(child.gameObject, pObjects, pComponents);
 			}
+			pComponents.AddRange(pObject._components);
 		}
 	}
 

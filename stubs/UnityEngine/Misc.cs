@@ -13,20 +13,16 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	// Play and Stop only record whether the animation plays.
+	// Nothing is drawn: Play and Stop do nothing.
 	public class Animation : Behaviour
 	{
-		private string _playing;
-
-		public bool isPlaying { get { return _playing != null; } }
-		public void Play(string pName) { _playing = pName; }
-		public void Stop() { _playing = null; }
+		public void Play(string pName) { }
+		public void Stop() { }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 
 	public class Texture2D : Object

@@ -30,7 +30,7 @@ namespace UnityEngine
 		// Copies a GameObject, or a component with its GameObject, and the subtree below.
 		public static Object Instantiate(Object pOriginal) { return Cloner.Clone(pOriginal); }
 
-		// At the end of the frame: OnDisable, then OnDestroy.
+		// At the end of the frame: OnDisable, children before their parent.
 		public static void Destroy(Object pObject)
 		{
 			if (pObject != null)

@@ -44,9 +44,9 @@ public class iTween : MonoBehaviour
 	private static iTween Launch(GameObject pTarget, Hashtable pArgs)
 	{
 		iTween tween = pTarget.AddComponent<iTween>();
-		tween._time = pArgs.ContainsKey("time") ? Convert.ToSingle(pArgs["time"]) : 1f;
+		tween._time = Convert.ToSingle(pArgs["time"]);
 		tween._delay = pArgs.ContainsKey("delay") ? Convert.ToSingle(pArgs["delay"]) : 0f;
-		tween._ease = pArgs["easetype"] is EaseType ? (EaseType)pArgs["easetype"] : EaseType.easeOutSine;
+		tween._ease = (EaseType)pArgs["easetype"];
 		return tween;
 	}
 
@@ -62,7 +62,7 @@ public class iTween : MonoBehaviour
 			_started = true;
 			_scaleFrom = transform.localScale;
 		}
-		float t = _time > 0f ? Math.Min((_elapsed - _delay) / _time, 1f) : 1f;
+		float t = Math.Min((_elapsed - _delay) / _time, 1f);
 		float eased = (float)(_ease == EaseType.easeInSine ? 1.0 - Math.Cos(t * Math.PI / 2) : Math.Sin(t * Math.PI / 2));
 		if (_isScale)
 		{

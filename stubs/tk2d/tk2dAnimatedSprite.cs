@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class tk2dSpriteAnimationFrame
 {
-	// A frame whose eventInfo is set raises animationEventDelegate when it is reached.
+	// Placeholder frames carry no event, so animationEventDelegate is never raised.
 	public string eventInfo = "";
 }
 
@@ -29,7 +29,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 	[NonSerialized] public AnimationEventDelegate animationEventDelegate;
 
 	[SerializeField] private int _clipId = -1;
-	[SerializeField] private int _frame = -1;
 	[SerializeField] private float _clipTime;
 	[SerializeField] private bool _playing;
 
@@ -51,7 +50,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 			_placeholderLibrary.Add(clip);
 			_clipId = _placeholderLibrary.Count - 1;
 		}
-		_frame = -1;
 		_clipTime = 0f;
 		_playing = true;
 	}
@@ -69,19 +67,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 		}
 		tk2dSpriteAnimationClip clip = CurrentClip;
 		_clipTime += Time.deltaTime * clip.fps;
-		int reached = Math.Min((int)_clipTime, clip.frames.Length - 1);
-		while (_frame < reached)
-		{
-			int frame = ++_frame;
-			if (!string.IsNullOrEmpty(clip.frames[frame].eventInfo) && animationEventDelegate != null)
-			{
-				animationEventDelegate(this, clip, clip.frames[frame], frame);
-				if (_frame != frame || !_playing)
-				{
-					return;
-				}
-			}
-		}
 		if (_clipTime >= clip.frames.Length)
 		{
 			_playing = false;

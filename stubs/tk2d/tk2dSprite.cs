@@ -22,15 +22,6 @@ public class tk2dSprite : MonoBehaviour
 		set { _color = value; }
 	}
 
-	// The real sprite cannot draw without a renderer on its object.
-	void Awake()
-	{
-		if (GetComponent<Renderer>() == null)
-		{
-			gameObject.AddComponent<Renderer>();
-		}
-	}
-
 	public int GetSpriteIdByName(string pName)
 	{
 		int id;

@@ -7,15 +7,6 @@ public class tk2dTextMesh : MonoBehaviour
 	public float spacing;
 	public Vector3 charScale = Vector3.one;
 
-	// The real text mesh cannot draw without a renderer on its object.
-	void Awake()
-	{
-		if (GetComponent<Renderer>() == null)
-		{
-			gameObject.AddComponent<Renderer>();
-		}
-	}
-
 	// The real one rebuilds its mesh from text, spacing and charScale here.
 	public void Commit()
 	{
