@@ -9,7 +9,7 @@ namespace UnityEngine
 		public float far = 1000;
 		public float depth;
 
-		// The enabled camera on an active object tagged "MainCamera".
+		// The enabled camera on an active object tagged "MainCamera" (FindObjectsOfType finds only active ones).
 		public static Camera main
 		{
 			get
@@ -17,7 +17,7 @@ namespace UnityEngine
 				foreach (Object o in FindObjectsOfType(typeof(Camera)))
 				{
 					Camera c = (Camera)o;
-					if (c.enabled && c.gameObject.active && c.gameObject.CompareTag("MainCamera"))
+					if (c.enabled && c.gameObject.CompareTag("MainCamera"))
 					{
 						return c;
 					}
