@@ -23,6 +23,8 @@ public class AudioUnit : MonoBehaviour
 
 	private bool _pause;
 
+	private bool _paused;
+
 	private bool _stop;
 
 	private float _fadeOutCompleteTime;
@@ -97,6 +99,7 @@ public class AudioUnit : MonoBehaviour
 	public void Play()
 	{
 		_isRemoved = false;
+		_paused = false;
 	}
 
 	public void Pause(float pFadeTime = 0f)
@@ -111,6 +114,7 @@ public class AudioUnit : MonoBehaviour
 	public void Resume(float pFadeTime = 0f)
 	{
 		_stop = false;
+		_paused = false;
 		if (pFadeTime <= 0f)
 		{
 			_fadeIn = false;
@@ -142,6 +146,7 @@ public class AudioUnit : MonoBehaviour
 				if (_pause)
 				{
 					_pause = false;
+					_paused = true;
 					AudioSource.Pause();
 				}
 				else if (AudioSource.loop)
@@ -168,7 +173,7 @@ public class AudioUnit : MonoBehaviour
 		{
 			Remove();
 		}
-		else if (AudioSource.time >= AudioSource.clip.length || !AudioSource.isPlaying)
+		else if (!_paused && (AudioSource.time >= AudioSource.clip.length || !AudioSource.isPlaying))
 		{
 			if (AudioSource.loop)
 			{
@@ -187,8 +192,9 @@ public class AudioUnit : MonoBehaviour
 		_fadeOutDuration = pFadeTime;
 		_fadeOutCompleteTime = Time.realtimeSinceStartup + _fadeOutDuration;
 		_fadeOutFromVolume = AudioSource.volume;
-		// A silent or muted unit has nothing to fade, so it is removed at once.
-		if (_fadeOutFromVolume == 0f)
+		// A silent or muted unit has nothing to fade, so it is removed at once, unless it is being
+		// paused.
+		if (_fadeOutFromVolume == 0f && !_pause)
 		{
 			Remove();
 		}

@@ -10,7 +10,7 @@ public class CameraFade : MonoBehaviour {
 	Color m_DeltaColor = new Color(0, 0, 0, 0);
 	int m_FadeGUIDepth = -1000;
 	float lastFrameTime;
-	float fadeCompleteTime;
+	float fadeCompleteTime = Mathf.NaN;
 	
 	
 	void Awake() {
@@ -56,6 +56,7 @@ public class CameraFade : MonoBehaviour {
 		fadeCompleteTime = lastFrameTime + fadeDuration;
 		if (fadeDuration <= 0.0f) {
 			SetScreenOverlayColor(newScreenOverlayColor);
+			m_TargetScreenOverlayColor = newScreenOverlayColor;
 		} else {
 			m_TargetScreenOverlayColor = newScreenOverlayColor;
 			// A rate per second. Example: alpha 1 to 0 over 0.5 s gives an alpha delta of -2 per

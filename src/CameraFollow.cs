@@ -21,8 +21,8 @@ public class CameraFollow : MonoBehaviour
 {
 
     /// <summary>
-    /// Located by name in Start and cleared in OnDisable; Update reads it every frame, so it must
-    /// be found before then.
+    /// Located by name in Start and OnEnable and cleared in OnDisable; Update reads it every frame,
+    /// so it must be found before then.
     /// </summary>
     public GameObject Target;
 
@@ -138,6 +138,11 @@ public class CameraFollow : MonoBehaviour
         _transform.position = tmp;
     }
 
+
+    void OnEnable()
+    {
+        Target = GameObject.Find("VesselEntity");
+    }
 
     void OnDisable()
     {

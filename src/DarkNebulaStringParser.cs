@@ -12,7 +12,7 @@ public class DarkNebulaStringParser {
 		foreach(string line in lines) {
 			if (!line.StartsWith("\"")) {continue;}
 			
-			string[] kv = line.Split( '=' );
+			string[] kv = line.Split( new char[] {'='}, 2 );
 			
 			if (kv.Length <= 1) {continue;}
 	

@@ -106,14 +106,13 @@ public class LoadLevelScreen : MonoBehaviour {
   }
   
   void OnLoadComplete() {
-    Object.Destroy(gameObject);
-
     GameObject obj = GameObject.Find("!World");
     if (obj != null) {
+      Object.Destroy(gameObject);
       obj.GetComponent<World>().StartFadeIn();
     }  else {
       // If the world object isn't found yet, the lookup retries every second; this object is
-      // already being destroyed, so the retry depends on Destroy running at end of frame.
+      // destroyed only once it is found.
       Debug.LogError("No '!World' found. Try again in 1 sec.");
       Invoke("OnLoadComplete", 1.0f);
     }

@@ -19,8 +19,6 @@ public class MovingObstacle : Entity, IFreezable
 
 	void Awake() 
 	{
-		World.SignalDifficultyChanged += SetDifficultyTo;
-
 		// Base speed is kept so later difficulty changes scale from it instead of compounding.
 		speed = originalSpeed = UserSettings.GetDifficultValue(speedSetting);
 
@@ -31,6 +29,11 @@ public class MovingObstacle : Entity, IFreezable
 	void SetDifficultyTo(float delta)
 	{
 		speed = delta * originalSpeed;
+	}
+
+	void OnEnable() 
+	{
+		World.SignalDifficultyChanged += SetDifficultyTo;
 	}
 
 	void OnDisable() 

@@ -5,7 +5,9 @@ using UnityEngine;
 /// </summary>
 public class ShieldMessage : SimpleText {
 	public void Play() {
-		// Hud may pool it sooner through destroyShieldMessage; this timer still runs afterward.
+		// Hud may pool it sooner through destroyShieldMessage; this timer still runs afterward,
+		// until a new Play restarts it.
+		CancelInvoke("Recycle");
 		Invoke("Recycle", 3.0f);
 	}
 	private void Recycle() {

@@ -303,7 +303,7 @@ public class Vessel : Entity
 				_dz -= 1.5f * deltaTime;	
 			}
 		
-			if (_z < 45 && _z < 0)
+			if (_z < 45 && _dz < 0)
 			{
 				SetSolid(true);
 			}

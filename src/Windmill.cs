@@ -22,14 +22,18 @@ public class Windmill : Entity, IFreezable
 	
 	private void Awake()
 	{
-		// Unsubscribed in OnDisable, so a disabled windmill stops reacting to difficulty changes.
-		World.SignalDifficultyChanged += SetDifficultyTo;
 		rotationSpeed = originalRotationSpeed = UserSettings.GetDifficultValue(rotationSpeedSetting);
 		
 		_transform = transform;
 		_armsTransform = Arms.transform;
 
 		_z = transform.position.z;
+	}
+	
+	private void OnEnable()
+	{
+		// Unsubscribed in OnDisable, so a disabled windmill stops reacting to difficulty changes.
+		World.SignalDifficultyChanged += SetDifficultyTo;
 	}
 	
 	private void OnDisable()

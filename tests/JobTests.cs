@@ -212,6 +212,21 @@ public class JobTests : GameTest
 		Assert.Equal("level1-1", Host.loadedScene);
 		Assert.Null(GameObject.Find("LoadLevel"));
 		Assert.Equal("LevelMusic", EVDAFEN.Audio.GetAudioUnit("_music_").AudioSource.clip.name);
+		// A world found only on the retry still starts.
+		Restart();
+		Load("LoadLevel");
+		Play("wait 0.7");
+		GameObject world = GameObject.Find("!World");
+		world.name = "Elsewhere";
+		Play("wait 0.6");
+		world.name = "!World";
+		Play("wait 1.2");
+		Assert.True(EVDAFEN.Audio.IsSoundPlaying("_music_"));
+		// A fade that never started never completes.
+		bool faded = false;
+		new GameObject("Fade").AddComponent<CameraFade>().FadeComplete += delegate { faded = true; };
+		Play("wait 0.1");
+		Assert.False(faded);
 	}
 
 	// ---- playing a level
@@ -225,6 +240,11 @@ public class JobTests : GameTest
 		Play("tilt 0.2 0 -1", "wait 1");
 		Assert.InRange(ship.transform.position.z, 550f, 700f);
 		Assert.True(World.cameraFollow.windowPosZ > 200);
+		World.cameraFollow.enabled = false;
+		World.cameraFollow.enabled = true;
+		float window = World.cameraFollow.windowPosZ;
+		Play("wait 0.2");
+		Assert.True(World.cameraFollow.windowPosZ > window);
 		Play("tilt 0 -0.9 -1", "wait 0.2");
 		Assert.True(ship.transform.position.x > 200);
 		Play("tilt 0 0.5 -1", "wait 0.2");
@@ -519,6 +539,18 @@ public class JobTests : GameTest
 		}
 		Assert.Equal(ids.Length, ids.Select(EVDAFEN.Audio.GetAudioUnit).Distinct().Count());
 		Assert.Same(level, EVDAFEN.Audio.GetAudioUnit("_music_").AudioSource);
+		// A sound, loud or silent, pauses where it is and resumes.
+		EVDAFEN.Audio.Play("song", Host.MakeClip("Song", 10), Vector3.zero);
+		AudioSource song = EVDAFEN.Audio.GetAudioUnit("song").AudioSource;
+		foreach (float volume in new[] { 1f, 0f })
+		{
+			EVDAFEN.Audio.SetVolume("song", volume);
+			EVDAFEN.Audio.Pause("song", 0.5f);
+			Play("wait 1");
+			Assert.False(song.isPlaying);
+			Assert.True(EVDAFEN.Audio.Resume("song"));
+			Assert.True(song.isPlaying);
+		}
 	}
 
 	[Fact]
