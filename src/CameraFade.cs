@@ -54,11 +54,10 @@ public class CameraFade : MonoBehaviour {
 		// Update raises FadeComplete once after this time passes, even when fadeDuration is zero
 		// or negative.
 		fadeCompleteTime = lastFrameTime + fadeDuration;
+		m_TargetScreenOverlayColor = newScreenOverlayColor;
 		if (fadeDuration <= 0.0f) {
 			SetScreenOverlayColor(newScreenOverlayColor);
-			m_TargetScreenOverlayColor = newScreenOverlayColor;
 		} else {
-			m_TargetScreenOverlayColor = newScreenOverlayColor;
 			// A rate per second. Example: alpha 1 to 0 over 0.5 s gives an alpha delta of -2 per
 			// second.
 			m_DeltaColor = (m_TargetScreenOverlayColor - m_CurrentScreenOverlayColor) / fadeDuration;
