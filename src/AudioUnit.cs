@@ -136,12 +136,12 @@ public class AudioUnit : MonoBehaviour
 	{
 		if (_stop)
 		{
-			float num = Mathf.Max(0f, _fadeOutCompleteTime - Time.realtimeSinceStartup);
+			float fadeOutTimeLeft = Mathf.Max(0f, _fadeOutCompleteTime - Time.realtimeSinceStartup);
 			// Volume falls linearly from where the fade started; a zero duration gives NaN volume
-			// only for that frame before num is 0.
-			FadeVolume = _fadeOutFromVolume * (num / _fadeOutDuration);
+			// only for that frame before the time left is 0.
+			FadeVolume = _fadeOutFromVolume * (fadeOutTimeLeft / _fadeOutDuration);
 			_pausedAt = AudioSource.time;
-			if (num <= 0f)
+			if (fadeOutTimeLeft <= 0f)
 			{
 				if (_pause)
 				{
@@ -162,9 +162,9 @@ public class AudioUnit : MonoBehaviour
 		}
 		else if (_fadeIn)
 		{
-			float num2 = Mathf.Max(0f, _fadeInCompleteTime - Time.realtimeSinceStartup);
-			FadeVolume = _volume * (1f - num2 / _fadeInDuration);
-			if (num2 <= 0f)
+			float fadeInTimeLeft = Mathf.Max(0f, _fadeInCompleteTime - Time.realtimeSinceStartup);
+			FadeVolume = _volume * (1f - fadeInTimeLeft / _fadeInDuration);
+			if (fadeInTimeLeft <= 0f)
 			{
 				_fadeIn = false;
 			}
@@ -205,9 +205,9 @@ public class AudioUnit : MonoBehaviour
 		// The flag stops a unit being recycled twice when several paths call Remove in one frame.
 		if (!_isRemoved)
 		{
-			if (this.Removed != null)
+			if (Removed != null)
 			{
-				this.Removed(this);
+				Removed(this);
 			}
 			_isRemoved = true;
 		}

@@ -81,10 +81,10 @@ public class EndOfGame : Entity
         vessel.ResetDrag();
         vessel.ResetShield();
 
-        var mchasers = FindObjectsOfType(typeof(MatrixChaser));
-        foreach (var m in mchasers)
+        var chasers = FindObjectsOfType(typeof(MatrixChaser));
+        foreach (var chaser in chasers)
         {
-            Object.Destroy((m as MatrixChaser).gameObject);
+            Object.Destroy((chaser as MatrixChaser).gameObject);
         }
 
         var meshDistortions = vessel.gameObject.GetComponentsInChildren<MeshDistortion>();
@@ -127,12 +127,12 @@ public class EndOfGame : Entity
             if (t < 100)
             {
                 // Drag falls 0.05 per tick and stops at 0: from 1.0 it reaches 0 after 20 ticks.
-                var m = World.vessel.rigidbody.drag - (0.05f * Time.deltaTime * 30);
-                if (m < 0)
+                var drag = World.vessel.rigidbody.drag - (0.05f * Time.deltaTime * 30);
+                if (drag < 0)
                 {
-                    m = 0;
+                    drag = 0;
                 }
-                World.vessel.rigidbody.drag = m;
+                World.vessel.rigidbody.drag = drag;
             }
 
 

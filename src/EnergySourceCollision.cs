@@ -18,7 +18,7 @@ public class EnergySourceCollision : MonoBehaviour
 			return;
 		}
 		
-		if (World.vessel.TriggerEnergy(color) == true)
+		if (World.vessel.TriggerEnergy(color))
 		{
 			EVDAFEN.Audio.Play("energy", Sfx, World.vessel.transform); 
 			

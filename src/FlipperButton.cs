@@ -69,9 +69,9 @@ public class FlipperButton : MonoBehaviour {
     /// Sets the shown value and string IDs without raising EventValueChanged.
     /// </summary>
     public void Init(bool value, string onStringID, string offStringID, string titleStringID) {
-		this._value = value;
-		this._on = onStringID;
-		this._off = offStringID;
+		_value = value;
+		_on = onStringID;
+		_off = offStringID;
 		
 		Title.GetComponent<SimpleText>().SetStringID(titleStringID);
 		if (_value) {Value.GetComponent<SimpleText>().SetStringID(_on);}

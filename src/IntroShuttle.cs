@@ -22,7 +22,7 @@ public class IntroShuttle : Entity
     static string ANIMATION_NAME = "animation";
     static float DURATION = 6f;
 
-    // w8 for animation to finish
+    // wait for animation to finish
     void Remove()
     {
         animation.Stop();

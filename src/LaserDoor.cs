@@ -57,32 +57,32 @@ public class LaserDoor : Entity
         World.vessel.TriggerEnergy(0);
 
         // Any colour other than blue or green uses red particles.
-        var color2 = "-red";
+        var particleType = "-red";
 
         switch (color)
         {
             case Vessel.ENERGY_COLOR_BLUE:
-                color2 = "-blue";
+                particleType = "-blue";
                 break;
 
             case Vessel.ENERGY_COLOR_GREEN:
-                color2 = "-green";
+                particleType = "-green";
                 break;
         }
 
-        ObjectPool.instance.GetObjectForType<Particle>().Play(color2, transform.position, 1.5f);
+        ObjectPool.instance.GetObjectForType<Particle>().Play(particleType, transform.position, 1.5f);
 
         // Vertical doors spread effects along z, horizontal ones along +x.
         if (isVertical)
         {
-            ObjectPool.instance.GetObjectForType<Particle>().Play(color2, transform.position + new Vector3(0, 0, 25), 1.5f);
-            ObjectPool.instance.GetObjectForType<Particle>().Play(color2, transform.position + new Vector3(0, 0, -25), 1.5f);
+            ObjectPool.instance.GetObjectForType<Particle>().Play(particleType, transform.position + new Vector3(0, 0, 25), 1.5f);
+            ObjectPool.instance.GetObjectForType<Particle>().Play(particleType, transform.position + new Vector3(0, 0, -25), 1.5f);
             ObjectPool.instance.GetObjectForType<Shockwave>().Play("Big", transform.position + new Vector3(0, 0, -32), 0.7f, 8);
         }
         else
         {
-            ObjectPool.instance.GetObjectForType<Particle>().Play(color2, transform.position + new Vector3(25, 0, 0), 1.5f);
-            ObjectPool.instance.GetObjectForType<Particle>().Play(color2, transform.position + new Vector3(50, 0, 0), 1.5f);
+            ObjectPool.instance.GetObjectForType<Particle>().Play(particleType, transform.position + new Vector3(25, 0, 0), 1.5f);
+            ObjectPool.instance.GetObjectForType<Particle>().Play(particleType, transform.position + new Vector3(50, 0, 0), 1.5f);
             ObjectPool.instance.GetObjectForType<Shockwave>().Play("Big", transform.position + new Vector3(32, 0, 0), 0.7f, 8);
         }
 

@@ -46,12 +46,12 @@ public class LevelCompleteTimeSection : LevelCompleteSection {
     if (startTime == 0 || done) { return; }
     
     float t = Time.time - startTime;
-    float tt = Mathf.Min(1.0f, t / TickDuration);
-    float tv = LevelCompleteScreen.Result.CompletionTime * tt;
+    float progress = Mathf.Min(1.0f, t / TickDuration);
+    float shownTime = LevelCompleteScreen.Result.CompletionTime * progress;
     
-    Value.GetComponent<SimpleText>().SetText(ToTimeString(tv));
+    Value.GetComponent<SimpleText>().SetText(ToTimeString(shownTime));
     
-    if (tt == 1.0f) {
+    if (progress == 1.0f) {
       done = true;
     }
   }

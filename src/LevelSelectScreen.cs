@@ -86,14 +86,14 @@ public class LevelSelectScreen : MonoBehaviour {
       // level number.
       string name = hit.collider.gameObject.name.Replace("Collider", string.Empty);
       
-      int num;
-      if (int.TryParse(name, out num)) {
+      int level;
+      if (int.TryParse(name, out level)) {
 				// Locked levels above the highest selectable one ignore taps.
-				if (num > UserSettings.I.GetMaxSelectableLevel()) {
+				if (level > UserSettings.I.GetMaxSelectableLevel()) {
 					return;
 				}
-        if (_levelCircle.selectedLevel != num) {
-          _levelCircle.SelectLevel(num);
+        if (_levelCircle.selectedLevel != level) {
+          _levelCircle.SelectLevel(level);
         }
       }
     }

@@ -19,7 +19,7 @@ public class LocalLeaderboard {
 		
 		List<LeaderboardEntryVO> results = null;
 		if (_cache.ContainsKey(name)) {
-			results = _cache[name] as List<LeaderboardEntryVO>;
+			results = _cache[name];
 		}
 		if (results != null) {
 			return results;
@@ -32,11 +32,11 @@ public class LocalLeaderboard {
 			return results;
 		}
 		
-		object des = SelvoroJSON.jsonDecode(json);
+		object decoded = SelvoroJSON.jsonDecode(json);
 		// Stored JSON that is not an array gives an empty list. That list is cached, and the next
 		// AddEntry overwrites the stored value.
-		if (des is List<object>) {
-			List<object> col = des as List<object>;
+		if (decoded is List<object>) {
+			List<object> col = decoded as List<object>;
 			foreach (object o in col) {
 				results.Add(LeaderboardEntry.Deserialize((Dictionary<string, object>)o));
 			}
@@ -78,12 +78,12 @@ public class LocalLeaderboard {
 			_cache.Add(name, list);
 		}
 		
-		List<object> ser = new List<object>();
+		List<object> serialized = new List<object>();
 		foreach (LeaderboardEntryVO lbe in list) {
-			ser.Add(LeaderboardEntry.Serialize(lbe));
+			serialized.Add(LeaderboardEntry.Serialize(lbe));
 		}
 		
-		string json = SelvoroJSON.jsonEncode(ser);
+		string json = SelvoroJSON.jsonEncode(serialized);
 		
 		UserSettings.I.SetString(name, json);
 	}

@@ -46,9 +46,9 @@ public class LowLatencyAudio : MonoBehaviour {
 		_audioSource.time = 0;
 		_audioSource.Play();
 		
-		base.CancelInvoke("Off");
+		CancelInvoke("Off");
 		// Replaying restarts the sound from zero and resets the stop timer.
-		base.Invoke("Off", _audioSource.clip.length - 0.1f);
+		Invoke("Off", _audioSource.clip.length - 0.1f);
 	}
 		
 	private void Off() {

@@ -143,8 +143,8 @@ public class MainMenuScreen : MonoBehaviour {
 	void SetEnabled(bool on)
 	{
 		_isEnabled = on;
-		foreach(SimpleButton tb in btn0.transform.parent.gameObject.GetComponentsInChildren<SimpleButton>())
-			tb.enabled = on;
+		foreach(SimpleButton button in btn0.transform.parent.gameObject.GetComponentsInChildren<SimpleButton>())
+			button.enabled = on;
 	}
 
 

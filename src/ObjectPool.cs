@@ -50,10 +50,10 @@ public class ObjectPool : MonoBehaviour
 		foreach (ObjectPoolEntry entry in Entries)
 		{
 			// Copied into a loop-local variable so each factory lambda keeps its own prefab.
-			var _entry = entry.Prefab;
+			var prefab = entry.Prefab;
 			
 			_pools.Add(entry.Prefab.GetType(), new EVDAFEN.Pool<Entity>(() => { 
-					Entity  entity = (Entity)Object.Instantiate(_entry);
+					Entity  entity = (Entity)Object.Instantiate(prefab);
 					entity.transform.parent = _transform;
 					entity.transform.position = offscreen;
 					
@@ -63,9 +63,9 @@ public class ObjectPool : MonoBehaviour
 		}
 		
 		// HACK: Temporary camera to make generated mesh work
-		var tempO = new GameObject("TmpCamera");		
+		var cameraObject = new GameObject("TmpCamera");		
 		// The throwaway camera is destroyed after two end-of-frame waits.
-		var cam = tempO.AddComponent<Camera>();
+		var cam = cameraObject.AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.near = -100.0f;
 		cam.far = 100;
@@ -73,14 +73,14 @@ public class ObjectPool : MonoBehaviour
 		cam.transform.position = offscreen;
 		cam.transform.rotation = Quaternion.Euler(45, 0, 0);
 
-		StartCoroutine("RemoveTemporaryCamera", tempO);
+		StartCoroutine("RemoveTemporaryCamera", cameraObject);
 	}
 	
-	private IEnumerator RemoveTemporaryCamera(GameObject pG)
+	private IEnumerator RemoveTemporaryCamera(GameObject pCameraObject)
 	{
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
-		Destroy(pG);
+		Destroy(pCameraObject);
 	}
 		
 	public T GetObjectForType<T>() where T : Entity

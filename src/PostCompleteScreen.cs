@@ -90,7 +90,7 @@ public class PostCompleteScreen : MonoBehaviour {
 			return;
 		}
 
-		LeaderboardEntryVO LeaderboardEntry = new LeaderboardEntryVO 
+		LeaderboardEntryVO entry = new LeaderboardEntryVO 
 		{
 			date = DateTime.Now,
 			time = Result.CompletionTime,
@@ -99,7 +99,7 @@ public class PostCompleteScreen : MonoBehaviour {
 			star = (int)Result.Star
 		};
 		
-		new LocalLeaderboard().AddEntry(LeaderboardEntry, Result.Expert, Result.LevelNum);		
+		new LocalLeaderboard().AddEntry(entry, Result.Expert, Result.LevelNum);		
 	}
 
 	void FeedLeaderboardView(bool pExpert)

@@ -26,7 +26,7 @@ public class SuperLifeOrb : Entity {
         // screen, within 30 units.
         if (!World.vessel.WantsSuperLifeOrbWithMaxLives(maxlives))
         {
-            if (World.IsAboutToShowOnScreen(this.transform.position.z, 30f))
+            if (World.IsAboutToShowOnScreen(transform.position.z, 30f))
             {
                 Destroy(gameObject);
                 return;
@@ -49,7 +49,7 @@ public class SuperLifeOrb : Entity {
         // Turned off first so a second trigger in the same contact cannot grant another life.
         turnOff();
         World.vessel.TriggerExtraLife();
-		this.SpawnParticle();
+		SpawnParticle();
     }
 
 	void SpawnParticle() 

@@ -45,7 +45,7 @@ public class TextAttachedEntity : SimpleText
 		{
 			// The text follows the vessel every frame at a fixed offset, so it never stays where
 			// it was spawned.
-			base.transform.position = World.vessel.transform.position + offset;
+			transform.position = World.vessel.transform.position + offset;
 			if (_startTime + _timeToScale < Time.time)
 			{
 				// Shrinks by 0.05 per frame at 30 fps, scaled by deltaTime so the rate holds at

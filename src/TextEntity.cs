@@ -29,7 +29,7 @@ public class TextEntity : SimpleText
 		_startTime = Time.time;
 		// Stores the camera-to-text distance so the text keeps drifting relative to the camera
 		// while it moves.
-		_screenPos = World.cameraFollow.camera.transform.position - base.gameObject.transform.position;
+		_screenPos = World.cameraFollow.camera.transform.position - gameObject.transform.position;
 		textMesh.text = textMesh.text;
 		textMesh.charScale = _originalCharScale;
 		textMesh.Commit();
@@ -56,7 +56,7 @@ public class TextEntity : SimpleText
 		}
 		// Moves 0.85 units per frame at 30 fps toward the camera in depth.
 		_screenPos += new Vector3(0f, 0f, -0.85f * Time.deltaTime * 30f);
-		base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, (0f - _screenPos.z) + World.cameraFollow.camera.transform.position.z);
+		transform.position = new Vector3(transform.position.x, transform.position.y, -_screenPos.z + World.cameraFollow.camera.transform.position.z);
 		if (_startTime + _timeToScale < Time.time)
 		{
 			// Shrinking starts 1.3 s in and runs until pooling at 1.5 s.

@@ -35,7 +35,7 @@ public class TextMessage : Entity
 	{
 		Init();
 		animationTimer = 0f;
-		base.transform.localPosition = new Vector3(0f, 120f, 0f);
+		transform.localPosition = new Vector3(0f, 120f, 0f);
 		_textMesh.text = message;
 		_textMesh.spacing = _originalSpacing;
 		_textMesh.charScale = _originalCharScale;
@@ -52,22 +52,22 @@ public class TextMessage : Entity
 		if (_inited)
 		{
 			animationTimer += Time.deltaTime;
-			// Dividing by ANIMATION_TIME keeps num in seconds, so the thresholds below are in
+			// Dividing by ANIMATION_TIME keeps progress in seconds, so the thresholds below are in
 			// seconds.
-			float num = animationTimer / 1f;
-			// Flare sweeps left to right: at num 0 it sits at -310, at num 1 at 310.
-			float num2 = num * 620f - 150f;
-			GfxFlare.transform.localPosition = new Vector3(num2 - 160f, 0f, 0f);
+			float progress = animationTimer / ANIMATION_TIME;
+			// Flare sweeps left to right: at progress 0 it sits at -310, at progress 1 at 310.
+			float offset = progress * 620f - 150f;
+			GfxFlare.transform.localPosition = new Vector3(offset - 160f, 0f, 0f);
 			GfxFlare.transform.localScale = Vector3.one * 10f * glowEffectScale;
-			num2 = num * 920f - 300f;
-			GfxGlow.transform.localPosition = new Vector3(160f - num2, 0f, 0f);
+			offset = progress * 920f - 300f;
+			GfxGlow.transform.localPosition = new Vector3(160f - offset, 0f, 0f);
 			GfxGlow.transform.localScale = Vector3.one * 5f * glowEffectScale;
 			_textMesh.spacing = animationTimer * 1.6f;
 			// From 2.5 s the text shrinks linearly, reaching scale 0 at 3 s, just as the message
 			// is pooled.
-			if (num > 2.5f)
+			if (progress > 2.5f)
 			{
-				_textMesh.charScale = Vector3.one * (3f - num) * 1.8f;
+				_textMesh.charScale = Vector3.one * (3f - progress) * 1.8f;
 			}
 			_textMesh.text = _textMesh.text;
 			_textMesh.Commit();

@@ -59,7 +59,7 @@ public class Turret : Entity
         UpdateGfx();
 
 		_transform = transform;
-        this._z = _transform.position.z;
+        _z = _transform.position.z;
         bulletSpeed = originalBulletSpeed = UserSettings.GetDifficultValue(bulletSpeedSetting);
         reloadtime = originalReloadtime = UserSettings.GetDifficultValue(reloadtimeSetting);
         startdelay = originalStartdelay = UserSettings.GetDifficultValue(startdelaySetting);

@@ -55,14 +55,14 @@ public class UserSettings
 	{
 		// Device axes are swapped and x negated so the vector matches the game's landscape
 		// orientation.
-		Vector3 vector = new Vector3(0f - Input.acceleration.y, Input.acceleration.x, Input.acceleration.z);
-		vector.Normalize();
+		Vector3 restingTilt = new Vector3(-Input.acceleration.y, Input.acceleration.x, Input.acceleration.z);
+		restingTilt.Normalize();
 		// A zero reading cannot be normalized; fall back to facing back along -z.
-		if (vector.sqrMagnitude == 0f)
+		if (restingTilt.sqrMagnitude == 0f)
 		{
-			vector = new Vector3(0f, 0f, -1f);
+			restingTilt = new Vector3(0f, 0f, -1f);
 		}
-		centerCalibration = Quaternion.LookRotation(vector, Vector3.up);
+		centerCalibration = Quaternion.LookRotation(restingTilt, Vector3.up);
 		settings.SetTyped("centerCalibration", centerCalibration, true);
 	}
 
@@ -91,15 +91,15 @@ public class UserSettings
 
 	public bool GetIsAllGold(int pFirstLevel, int pLastLevel, bool pExpert)
 	{
-		int num = pFirstLevel;
-		while (num <= pLastLevel)
+		int level = pFirstLevel;
+		while (level <= pLastLevel)
 		{
 			// Three stars counts as gold; an empty range (first above last) returns true.
-			if (GetLevelStar(num, pExpert) != 3)
+			if (GetLevelStar(level, pExpert) != 3)
 			{
 				return false;
 			}
-			num++;
+			level++;
 		}
 		return true;
 	}
@@ -269,8 +269,8 @@ public class UserSettings
 
 	public void IncreaseLevelsCompleted()
 	{
-		int num = GetLevelsCompleted();
-		settings.Set("LevelsCompleted", num + 1, true);
+		int levelsCompleted = GetLevelsCompleted();
+		settings.Set("LevelsCompleted", levelsCompleted + 1, true);
 	}
 
 	public static float GetDifficultValue(float[] pValue)

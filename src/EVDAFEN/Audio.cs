@@ -317,21 +317,21 @@ namespace EVDAFEN
 
 		public static bool IsSameSoundPlaying(string pID, AudioClip sound)
 		{
-			AudioUnit value;
-			if (_activeAudioUnits.TryGetValue(pID, out value))
+			AudioUnit audioUnit;
+			if (_activeAudioUnits.TryGetValue(pID, out audioUnit))
 			{
 				// Throws if the active unit has no clip.
-				return value.AudioSource.clip.Equals(sound);
+				return audioUnit.AudioSource.clip.Equals(sound);
 			}
 			return false;
 		}
 
 		public static AudioUnit GetAudioUnit(string pID)
 		{
-			AudioUnit value;
-			if (_activeAudioUnits.TryGetValue(pID, out value))
+			AudioUnit audioUnit;
+			if (_activeAudioUnits.TryGetValue(pID, out audioUnit))
 			{
-				return value;
+				return audioUnit;
 			}
 			return null;
 		}
