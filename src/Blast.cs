@@ -23,7 +23,7 @@ public class Blast : Entity
 			return;
 		}
 		
-		_scale += ScaleSpeed * Time.deltaTime * 30;
+		_scale += ScaleSpeed * Time.deltaTime * Constants.TargetFPS;
 		scaleVector.x = _scale;
 		scaleVector.y = _scale;
 		_transform.localScale = scaleVector;

@@ -78,7 +78,7 @@ public class Bullet : Entity
         if (_velocity.z > 0)
         {
             /// top
-            if (_transform.position.z > _cameraFollow.windowPosZ + 480 + 600)
+            if (_transform.position.z > _cameraFollow.windowPosZ + Constants.VirtualScreenHeight + 600)
             {
                 ReturnToPool();
                 return;

@@ -65,7 +65,7 @@ public class CameraFollow : MonoBehaviour
         Target = GameObject.Find("VesselEntity");
         _transform = transform;
 
-        scrollLine = 240;
+        scrollLine = Constants.VirtualScreenHeightHalf;
         // The window origin starts 240 behind the camera, the same offset that LateUpdate adds
         // back.
         windowPosZ = _transform.position.z - scrollLine;
@@ -134,7 +134,7 @@ public class CameraFollow : MonoBehaviour
     Vector3 tmp = Vector3.zero;
     void LateUpdate()
     {
-        tmp.z = windowPosZ + 240;
+        tmp.z = windowPosZ + Constants.VirtualScreenHeightHalf;
         _transform.position = tmp;
     }
 

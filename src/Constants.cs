@@ -24,8 +24,7 @@ public class Constants
 	public const float PI = 3.14159265f;
 	
 	/// <summary>
-	/// Blast multiplies deltaTime by the same 30 to turn per-frame speeds into per-second ones;
-	/// keep them in step.
+	/// Blast multiplies deltaTime by it to turn per-frame speeds into per-second ones.
 	/// </summary>
 	public const float TargetFPS = 30.0f;
 

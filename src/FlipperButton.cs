@@ -107,7 +107,7 @@ public class FlipperButton : MonoBehaviour {
 			percent = elapsed / duration;
 			
 			// Spacing goes from -19 toward -7 over 0.2 seconds; halfway it is -13.
-			Value.GetComponent<SimpleText>().Spacing = zeroSpacing + ((12.0f) * percent);
+			Value.GetComponent<SimpleText>().Spacing = zeroSpacing + ((originalSpacing - zeroSpacing) * percent);
 			yield return null;
 		}
 		

@@ -210,8 +210,8 @@ public class Hud : MonoBehaviour {
 	
 	bool IsMouseWithinMargin(float margin) {
 		// Maps the pointer onto a 320 by 480 reference screen whatever the real resolution.
-		float x = Input.mousePosition.x / Screen.width * 320.0f;
-		float y = Input.mousePosition.y / Screen.height * 480.0f;
+		float x = Input.mousePosition.x / Screen.width * Constants.VirtualScreenWidth;
+		float y = Input.mousePosition.y / Screen.height * Constants.VirtualScreenHeight;
 		
 		//left
 		if (x < margin) {
@@ -222,11 +222,11 @@ public class Hud : MonoBehaviour {
 			return false;
 		}
 		//top
-		if (y > (480.0f - margin)) {
+		if (y > (Constants.VirtualScreenHeight - margin)) {
 			return false;
 		}
 		//right
-		if (x > (320.0f - margin)) {
+		if (x > (Constants.VirtualScreenWidth - margin)) {
 			return false;
 		}
 		
@@ -242,7 +242,7 @@ public class Hud : MonoBehaviour {
 		if (_pauseScreen == null) {return;}
 			
 		_pauseScreen.gameObject.SetActiveRecursively(true);
-		EVDAFEN.Audio.PauseMusic(1.5f);	
+		EVDAFEN.Audio.PauseMusic(Constants.MusicFadeTime);	
 	}
 	private void onResumeGame() {
 		_pauseScreen.gameObject.SetActiveRecursively(false);

@@ -169,7 +169,7 @@ public class LevelCompleteScreen : MonoBehaviour {
 		OnStopTick();
 		// The super star screen only appears when this run raised the stored star and all ten
 		// levels of this mode are gold.
-		if (_gotBetterStarThenLast && UserSettings.I.GetIsAllGold(1, 10, Result.Expert)) {
+		if (_gotBetterStarThenLast && UserSettings.I.GetIsAllGold(1, Constants.VisibleLevelCount, Result.Expert)) {
 			Invoke("ShowSuperStar", 1.0f);
 		} else {
 			ContinueButton.SetActiveRecursively(true);

@@ -53,7 +53,7 @@ public class LevelSelectScreen : MonoBehaviour {
     Debug.Log("MaxLevel: " + _maxSelectableLevelAtStart + " lastLevel: " + UserSettings.I.GetLastSelectedLevel());
 		// The unlock-all button is hidden once every level is selectable or the store is
 		// unavailable.
-		if (_maxSelectableLevelAtStart >= 10 || !DarkNebulaStore.Enabled) {
+		if (_maxSelectableLevelAtStart >= Constants.VisibleLevelCount || !DarkNebulaStore.Enabled) {
 			HideUnlock();
 		}
 		

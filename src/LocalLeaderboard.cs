@@ -92,7 +92,7 @@ public class LocalLeaderboard {
 		_cache = new Dictionary<string, List<LeaderboardEntryVO>>();
 		
 		//Delete all leaderboards
-		for (int i=1; i<=MaxEntries; i++) {
+		for (int i=1; i<=Constants.VisibleLevelCount; i++) {
 			UserSettings.I.SetString(string.Format("Leaderboard({0},{1})", false, i), string.Empty);
 			UserSettings.I.SetString(string.Format("Leaderboard({0},{1})", true, i), string.Empty);
 		}

@@ -127,7 +127,7 @@ public class MainMenuScreen : MonoBehaviour {
 		_alertScreen = GetComponentInChildren<Alert>();
 		_alertScreen.gameObject.SetActiveRecursively(false);				
 		
-		EVDAFEN.Audio.PlayMusicWithCrossFade(Music, 0.6f, 1.5f);
+		EVDAFEN.Audio.PlayMusicWithCrossFade(Music, Constants.MusicVolume, Constants.MusicFadeTime);
 	}
 
 	void OnQuitButton(SimpleButton source)
@@ -215,7 +215,7 @@ public class MainMenuScreen : MonoBehaviour {
 	/// </summary>
 	void onQuit()
 	{
-		EVDAFEN.Audio.StopMusic(1.5f);
+		EVDAFEN.Audio.StopMusic(Constants.MusicFadeTime);
 		fade.FadeOut();
 		fade.FadeComplete += delegate {
 			Debug.Log("Quit");
@@ -241,7 +241,7 @@ public class MainMenuScreen : MonoBehaviour {
 	void OnEraseProgress()
 	{
 		
-		for(int i=1; i <= 10; i++) 
+		for(int i=1; i <= Constants.VisibleLevelCount; i++) 
 		{
 			UserSettings.I.SetLevelStar(i, 0, false);
 			UserSettings.I.SetLevelStar(i, 0, true);

@@ -6,8 +6,8 @@ public class ParallaxLayer : MonoBehaviour
 	
 	private CameraFollow cameraFollow;
 	
-	private static float VirtualScreenHeight = 480;
-	private static float VirtualScreenHeightHalf = 480 / 2;
+	private static float VirtualScreenHeight = Constants.VirtualScreenHeight;
+	private static float VirtualScreenHeightHalf = Constants.VirtualScreenHeightHalf;
 	
 	private float _height;
 	
@@ -26,7 +26,7 @@ public class ParallaxLayer : MonoBehaviour
 	{	
 		// Scrollable height of the map in world units: 64 units per map row below 64000, less one
 		// 480-unit screen.
-		_height = 64000.0f - World.mapHeight * 64.0f - 480.0f;		
+		_height = 64000.0f - World.mapHeight * 64.0f - VirtualScreenHeight;		
 		
 		cameraFollow = World.cameraFollow;			
 		

@@ -107,7 +107,7 @@ public class UserSettings
 	public int GetLastSelectedLevel()
 	{
 		settings.Set("LastSelectedLevel", 1, false);
-		return Mathf.Clamp(settings.GetInt("LastSelectedLevel"), 1, 10);
+		return Mathf.Clamp(settings.GetInt("LastSelectedLevel"), 1, Constants.VisibleLevelCount);
 	}
 
 	public void SetLastSelectedLevel(int level)
@@ -131,10 +131,10 @@ public class UserSettings
 		settings.Set("MaxSelectableLevel", 1, false);
 		if (DarkNebulaStore.HasUnlockedAllLevels())
 		{
-			return 10;
+			return Constants.VisibleLevelCount;
 		}
 		// Stored values are clamped to the ten levels.
-		return Mathf.Clamp(settings.GetInt("MaxSelectableLevel"), 1, 10);
+		return Mathf.Clamp(settings.GetInt("MaxSelectableLevel"), 1, Constants.VisibleLevelCount);
 	}
 
 	public void SetMaxSelectableLevel(int pLevel)
@@ -214,7 +214,7 @@ public class UserSettings
 
 	public bool GetHasAnyProgress()
 	{
-		for (int i = 1; i <= 10; i++)
+		for (int i = 1; i <= Constants.VisibleLevelCount; i++)
 		{
 			if (GetLevelStar(i, false) != 0)
 			{

@@ -411,8 +411,8 @@ public class Vessel : Entity
 	
 		// Layer 9 stops colliding with layers 0 and 10 while not solid, i.e. while jumping,
 		// falling or dead.
-		Physics.IgnoreLayerCollision(9, 0, !on);
-		Physics.IgnoreLayerCollision(9, 10, !on);
+		Physics.IgnoreLayerCollision(Constants.LayerVessel, Constants.LayerDefault, !on);
+		Physics.IgnoreLayerCollision(Constants.LayerVessel, Constants.LayerBullets, !on);
 	}
 
 // Extras
@@ -573,13 +573,13 @@ public class Vessel : Entity
 		_animEnergy.renderer.enabled = true;
 		switch(currentEnergy)
 		{
-		case 1:
+		case ENERGY_COLOR_RED:
 			_animEnergy.Play("EnergyRed");
 			break;
-		case 2:
+		case ENERGY_COLOR_BLUE:
 			_animEnergy.Play("EnergyBlue");
 			break;
-		case 3:
+		case ENERGY_COLOR_GREEN:
 			_animEnergy.Play("EnergyGreen");
 			break;
 		default:

@@ -84,7 +84,7 @@ public class Windmill : Entity, IFreezable
 		var ray = new Ray(Vector3.zero, Vector3.right);
 	
 		// Casts only against layer 9, the layer SetSolid changes for the vessel.
-		int mask			= 1 << 9;
+		int mask			= 1 << Constants.LayerVessel;
 		
 		Vector3 pos			= _transform.position;
 		
